@@ -1,0 +1,22 @@
+using UnityEngine;
+
+public class Done_WeaponController : MonoBehaviour
+{
+	public GameObject shot;
+	public Transform shotSpawn;
+	public float fireRate;
+	public float delay;
+	
+	void Start ()
+	{
+		// Fire is looked up by name, so renaming it stops shooting. First shot after delay
+		// seconds, then every fireRate seconds.
+		InvokeRepeating ("Fire", delay, fireRate);
+	}
+	
+	void Fire ()
+	{
+		Instantiate(shot, shotSpawn.position, shotSpawn.rotation);
+		GetComponent<AudioSource>().Play ();
+	}
+}
