@@ -201,9 +201,8 @@ public class ShopResources : MonoBehaviour {
 		purchasingList[index] += amounts[amount];
 		// Each pick adds its rounded price: cost 100 with multiplier 1.15 adds 115.
 		cost += Mathf.RoundToInt(costs[amount] * multiplyer[index]);
-		// amounts and costs are ints, so this divides as integers: amount 50 at cost 100 gives 0
-		// and no IFF change.
-		IFFChange -= (amounts[amount]/costs[amount])/50f;
+		// Divided as floating point: amount 50 at cost 100 lowers IFF by 0.01.
+		IFFChange -= ((float)amounts[amount]/costs[amount])/50f;
 	}
 
 	// For buttons
