@@ -46,7 +46,7 @@ public class ShopResources : MonoBehaviour {
 		// Calculate multiplyer
 		if(GameManager.instance != null) {
 			float mult = 0.75f;
-			if(GameManager.instance.stars[GameManager.instance.currentStar].owner == GameManager.Owner.Player) {
+			if(GameManager.instance.stars[GameManager.instance.currentStar].owner == GameManager.Owner.Neutral) {
 				mult = 1.0f;
 			} else if(GameManager.instance.stars[GameManager.instance.currentStar].owner == GameManager.Owner.Neutral){
 				mult = 0.75f;

@@ -1,0 +1,171 @@
+// A stand-in for the Unity engine: the Transform hierarchy and RectTransform.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine {
+
+	public class Transform : Component, IEnumerable {
+
+		[NonSerialized] internal Transform parentTransform;
+		[NonSerialized] internal readonly List<Transform> children = new List<Transform> ();
+
+		public Vector3 localPosition;
+		public Quaternion localRotation = Quaternion.identity;
+		public Vector3 localScale = Vector3.one;
+
+		// A RectTransform added over a plain Transform takes its place in the hierarchy.
+		internal void TakeOver (Transform old) {
+			localPosition = old.localPosition;
+			localRotation = old.localRotation;
+			localScale = old.localScale;
+			parentTransform = old.parentTransform;
+			if (parentTransform != null)
+				parentTransform.children[parentTransform.children.IndexOf (old)] = this;
+			foreach (Transform child in old.children) {
+				child.parentTransform = this;
+				children.Add (child);
+			}
+		}
+
+		public Transform parent {
+			get { return parentTransform; }
+			set { SetParent (value, true); }
+		}
+
+		public Transform root { get { return parentTransform == null ? this : parentTransform.root; } }
+
+		public int childCount { get { return children.Count; } }
+
+		public Transform GetChild (int index) { return children[index]; }
+
+		public IEnumerator GetEnumerator () { return children.ToArray ().GetEnumerator (); }
+
+		public Transform Find (string name) { return children.Find (c => c.name == name); }
+
+		public void SetParent (Transform newParent) { SetParent (newParent, true); }
+
+		public void SetParent (Transform newParent, bool worldPositionStays) {
+			Vector3 pos = position;
+			Quaternion rot = rotation;
+			Vector3 scale = lossyScale;
+			if (parentTransform != null)
+				parentTransform.children.Remove (this);
+			parentTransform = newParent;
+			if (newParent != null)
+				newParent.children.Add (this);
+			if (worldPositionStays) {
+				position = pos;
+				rotation = rot;
+				Vector3 p = newParent == null ? Vector3.one : newParent.lossyScale;
+				localScale = new Vector3 (Div (scale.x, p.x), Div (scale.y, p.y), Div (scale.z, p.z));
+			}
+		}
+
+		static float Div (float a, float b) { return b == 0 ? 0 : a / b; }
+
+		List<Transform> Siblings { get { return parentTransform != null ? parentTransform.children : null; } }
+
+		public int GetSiblingIndex () { return Siblings == null ? 0 : Siblings.IndexOf (this); }
+
+		public void SetSiblingIndex (int index) {
+			if (Siblings == null)
+				return;
+			List<Transform> list = Siblings;
+			list.Remove (this);
+			list.Insert (Mathf.Clamp (index, 0, list.Count), this);
+		}
+
+		public void SetAsLastSibling () { SetSiblingIndex (int.MaxValue); }
+
+		public void SetAsFirstSibling () { SetSiblingIndex (0); }
+
+		public Vector3 lossyScale {
+			get { return parentTransform == null ? localScale : Vector3.Scale (parentTransform.lossyScale, localScale); }
+		}
+
+		public Vector3 position {
+			get { return parentTransform == null ? localPosition : parentTransform.TransformPoint (localPosition); }
+			set { localPosition = parentTransform == null ? value : parentTransform.InverseTransformPoint (value); }
+		}
+
+		public Quaternion rotation {
+			get { return parentTransform == null ? localRotation : parentTransform.rotation * localRotation; }
+			set { localRotation = parentTransform == null ? value : Quaternion.Inverse (parentTransform.rotation) * value; }
+		}
+
+		public Vector3 eulerAngles {
+			get { return rotation.eulerAngles; }
+			set { rotation = Quaternion.Euler (value); }
+		}
+
+		public Vector3 localEulerAngles {
+			get { return localRotation.eulerAngles; }
+			set { localRotation = Quaternion.Euler (value); }
+		}
+
+		public Vector3 forward {
+			get { return rotation * Vector3.forward; }
+			set { rotation = Quaternion.LookRotation (value); }
+		}
+
+		public Vector3 up {
+			get { return rotation * Vector3.up; }
+			set { rotation = Quaternion.FromToRotation (Vector3.up, value); }
+		}
+
+		public Vector3 right {
+			get { return rotation * Vector3.right; }
+			set { rotation = Quaternion.FromToRotation (Vector3.right, value); }
+		}
+
+		public Vector3 TransformPoint (Vector3 point) { return position + rotation * Vector3.Scale (lossyScale, point); }
+
+		public Vector3 InverseTransformPoint (Vector3 point) {
+			Vector3 local = Quaternion.Inverse (rotation) * (point - position);
+			Vector3 s = lossyScale;
+			return new Vector3 (Div (local.x, s.x), Div (local.y, s.y), Div (local.z, s.z));
+		}
+
+		public Vector3 TransformDirection (Vector3 direction) { return rotation * direction; }
+
+		public Vector3 InverseTransformDirection (Vector3 direction) { return Quaternion.Inverse (rotation) * direction; }
+
+		public void Rotate (Vector3 eulerAngles, Space relativeTo = Space.Self) {
+			if (relativeTo == Space.Self)
+				localRotation = localRotation * Quaternion.Euler (eulerAngles);
+			else
+				rotation = Quaternion.Euler (eulerAngles) * rotation;
+		}
+
+		public void Rotate (float x, float y, float z, Space relativeTo = Space.Self) { Rotate (new Vector3 (x, y, z), relativeTo); }
+
+		public void Translate (Vector3 translation, Space relativeTo = Space.Self) {
+			position += relativeTo == Space.Self ? TransformDirection (translation) : translation;
+		}
+
+		public void LookAt (Transform target) { LookAt (target.position); }
+
+		public void LookAt (Vector3 worldPosition) {
+			if (worldPosition != position)
+				rotation = Quaternion.LookRotation (worldPosition - position);
+		}
+	}
+
+	// A UI object's transform: its anchored position is its local position in the plane, its rect
+	// is sizeDelta around the pivot.
+	public class RectTransform : Transform {
+
+		public Vector2 sizeDelta = new Vector2 (100, 100);
+		public Vector2 pivot = new Vector2 (0.5f, 0.5f);
+		public Vector2 anchorMin = new Vector2 (0.5f, 0.5f);
+		public Vector2 anchorMax = new Vector2 (0.5f, 0.5f);
+
+		public Vector2 anchoredPosition {
+			get { return new Vector2 (localPosition.x, localPosition.y); }
+			set { localPosition = new Vector3 (value.x, value.y, localPosition.z); }
+		}
+
+		public Rect rect { get { return new Rect (-pivot.x * sizeDelta.x, -pivot.y * sizeDelta.y, sizeDelta.x, sizeDelta.y); } }
+	}
+}

@@ -1,0 +1,52 @@
+using UnityEngine;
+using Xunit;
+
+public class ShotTests {
+
+	class DeathProbe : MonoBehaviour {
+		public int deaths;
+		void Death () { deaths++; }
+	}
+
+	static GameObject Shot (Vector3 at, GameObject sparks) {
+		GameObject shot = new GameObject ("Shot");
+		shot.transform.position = at;
+		shot.AddComponent<Rigidbody> ();
+		shot.AddComponent<BoxCollider> ().isTrigger = true;
+		Mover mover = shot.AddComponent<Mover> ();
+		mover.speed = 50;
+		OnCollide collide = shot.AddComponent<OnCollide> ();
+		collide.sparks = sparks;
+		collide.hitTag = "";
+		collide.damage = 30;
+		collide.destroyOnContact = true;
+		return shot;
+	}
+
+	[Fact]
+	public void AShotTakesTheShieldFirstThenTheHealthAndKillsAtZero () {
+		Engine.Reset ();
+		GameObject explosion = Engine.Prefab (new GameObject ("Explosion"));
+		GameObject target = new GameObject ("Target");
+		target.transform.position = new Vector3 (0, 0, 10);
+		target.AddComponent<BoxCollider> ().size = new Vector3 (4, 4, 4);
+		Health health = target.AddComponent<Health> ();
+		health.maxShield = 20;
+		health.maxHealth = 25;
+		health.shieldRechargeDelay = 100;
+		health.deathExplosion = explosion;
+		DeathProbe probe = target.AddComponent<DeathProbe> ();
+
+		GameObject first = Shot (Vector3.zero, explosion);
+		Engine.Run (0.5f);
+		Assert.True (first == null);
+		Assert.Equal (0, health.GetShield ());
+		Assert.Equal (15, health.GetHealth ());
+		Assert.Equal (0, probe.deaths);
+
+		Shot (Vector3.zero, explosion);
+		Engine.Run (0.5f);
+		Assert.Equal (-15, health.GetHealth ());
+		Assert.Equal (1, probe.deaths);
+	}
+}
