@@ -35,8 +35,10 @@ public class EnterSystem : MonoBehaviour
 
     public void Buttoned()
     {
-        // Passes whatever was last looked at, including the empty string.
-        GameManager.instance.EnterSystem(currentSystem);
+        // Passes the designation without its sector prefix ("A-12" gives "12"), as StarController
+        // does; nothing looked at enters nothing.
+        if (!string.IsNullOrEmpty(currentSystem))
+            GameManager.instance.EnterSystem(currentSystem.Substring(2));
     }
 
     public void ReturnToMainMenu()

@@ -755,7 +755,7 @@ public class GameManager : MonoBehaviour {
                     if (!faction.target.Equals (stars [i])) {
                         allocating = true;
                         MenuOpened ();
-                        GameObject.FindGameObjectWithTag ("Allocation").GetComponent<Allocation> ().OpenMenu (faction.owner, stars [i].star.name);
+                        GameObject.FindGameObjectWithTag ("Allocation").GetComponent<Allocation> ().OpenMenu (faction.owner, faction.target.star.name);
                         while (allocating) {
                             yield return new WaitForSeconds (0.5f);
                         }

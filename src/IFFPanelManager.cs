@@ -92,8 +92,7 @@ public class IFFPanelManager : MonoBehaviour
 		greenAnim.SetInteger ("Stage", GS);
 		purpleAnim.SetInteger ("Stage", PS);
 
-		// Orange fills the first four sliders as 1 - OP, draining its current stage, while green
-		// and purple use the progress value directly in stages 1 to 3.
+		// Each faction fills the first four sliders as 1 - progress, draining its current stage.
 		switch (OS) {
 		case 1:
 			orangeSliders [0].value = 1 - OP;
@@ -170,7 +169,7 @@ public class IFFPanelManager : MonoBehaviour
 
 		switch (GS) {
 		case 1:
-			greenSliders [0].value = GP;
+			greenSliders [0].value = 1 - GP;
 			greenSliders [1].value = 1;
 			greenSliders [2].value = 1;
 			greenSliders [3].value = 1;
@@ -181,7 +180,7 @@ public class IFFPanelManager : MonoBehaviour
 			break;
 		case 2:
 			greenSliders [0].value = 0;
-			greenSliders [1].value = GP;
+			greenSliders [1].value = 1 - GP;
 			greenSliders [2].value = 1;
 			greenSliders [3].value = 1;
 			greenSliders [4].value = 0;
@@ -192,7 +191,7 @@ public class IFFPanelManager : MonoBehaviour
 		case 3:
 			greenSliders [0].value = 0;
 			greenSliders [1].value = 0;
-			greenSliders [2].value = GP;
+			greenSliders [2].value = 1 - GP;
 			greenSliders [3].value = 1;
 			greenSliders [4].value = 0;
 			greenSliders [5].value = 0;
@@ -243,7 +242,7 @@ public class IFFPanelManager : MonoBehaviour
 
 		switch (PS) {
 		case 1:
-			purpleSliders [0].value = PP;
+			purpleSliders [0].value = 1 - PP;
 			purpleSliders [1].value = 1;
 			purpleSliders [2].value = 1;
 			purpleSliders [3].value = 1;
@@ -254,7 +253,7 @@ public class IFFPanelManager : MonoBehaviour
 			break;
 		case 2:
 			purpleSliders [0].value = 0;
-			purpleSliders [1].value = PP;
+			purpleSliders [1].value = 1 - PP;
 			purpleSliders [2].value = 1;
 			purpleSliders [3].value = 1;
 			purpleSliders [4].value = 0;
@@ -265,7 +264,7 @@ public class IFFPanelManager : MonoBehaviour
 		case 3:
 			purpleSliders [0].value = 0;
 			purpleSliders [1].value = 0;
-			purpleSliders [2].value = PP;
+			purpleSliders [2].value = 1 - PP;
 			purpleSliders [3].value = 1;
 			purpleSliders [4].value = 0;
 			purpleSliders [5].value = 0;
