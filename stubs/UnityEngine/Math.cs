@@ -179,7 +179,7 @@ namespace UnityEngine
                 double m22 = 1 - 2 * (qx * qx + qy * qy);
                 double cx = Math.Sqrt(m02 * m02 + m22 * m22);
                 double ex = Math.Atan2(-m12, cx), ey, ez;
-                if (cx > 1e-6)
+                if (cx > 3e-4)
                 {
                     ey = Math.Atan2(m02, m22);
                     ez = Math.Atan2(m10, m11);
