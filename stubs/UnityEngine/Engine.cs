@@ -21,6 +21,7 @@ namespace UnityEngine {
 		static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action> ();
 		internal static bool building;
 		internal static string pendingScene;
+		internal static int frame;
 
 		public static string LoadedScene { get; private set; }
 
@@ -57,6 +58,7 @@ namespace UnityEngine {
 			pendingScene = null;
 			LoadedScene = null;
 			Time.time = 0;
+			frame = 0;
 			Input.Reset ();
 			Physics.Reset ();
 			Random.Reset ();
@@ -104,6 +106,7 @@ namespace UnityEngine {
 			RunInvokes ();
 			ForEachRunning ("LateUpdate");
 			Time.time += FrameTime;
+			frame++;
 			Input.EndFrame ();
 			RunDestroyQueue ();
 			if (pendingScene != null)
@@ -162,6 +165,7 @@ namespace UnityEngine {
 					continue;
 				}
 				object yielded = top.Current;
+				c.resumeFrame = frame + 1;
 				if (yielded is WaitForSeconds w) {
 					c.resumeAt = Time.time + w.seconds;
 					return;
@@ -182,7 +186,7 @@ namespace UnityEngine {
 					c.done = true;
 					continue;
 				}
-				if (c.resumeAt <= Time.time + FrameTime / 2)
+				if (c.resumeFrame <= frame && c.resumeAt <= Time.time + FrameTime / 2)
 					Advance (c);
 			}
 			coroutines.RemoveAll (c => c.done);

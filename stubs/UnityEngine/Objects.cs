@@ -261,6 +261,7 @@ namespace UnityEngine {
 		internal readonly string methodName;
 		internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator> ();
 		internal float resumeAt;
+		internal int resumeFrame;
 		internal bool done;
 
 		internal Coroutine (MonoBehaviour owner, IEnumerator routine, string methodName) {
