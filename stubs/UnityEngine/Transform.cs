@@ -41,7 +41,14 @@ namespace UnityEngine {
 
 		public IEnumerator GetEnumerator () { return children.ToArray ().GetEnumerator (); }
 
-		public Transform Find (string name) { return children.Find (c => c.name == name); }
+		// A name, or a path of names under this transform ("Panel/Text").
+		public Transform Find (string name) {
+			Transform found = this;
+			foreach (string part in name.Split ('/'))
+				if (found != null)
+					found = found.children.Find (c => c.name == part);
+			return found;
+		}
 
 		public void SetParent (Transform newParent) { SetParent (newParent, true); }
 
