@@ -24,7 +24,7 @@ public static class Commands {
 				Hold (() => Input.SetButton (words[1], true), () => Input.SetButton (words[1], false), words);
 				break;
 			case "axis":
-				Input.SetAxis (words[1], float.Parse (words[2]));
+				Input.SetAxis (string.Join (" ", words.Skip (1).Take (words.Length - 2)), float.Parse (words[words.Length - 1]));
 				break;
 			case "mouse":
 				Input.SetMousePosition (new Vector3 (float.Parse (words[1]), float.Parse (words[2]), 0));

@@ -8,6 +8,7 @@ public static class Program {
 	public static void Main () {
 		Scenes.RegisterAll ();
 		Engine.LoadScene ("Main Menu");
+		Engine.Step ();
 		string line;
 		while ((line = Console.ReadLine ()) != null)
 			Commands.Execute (line, Console.Out);
