@@ -50,10 +50,12 @@ public static partial class Scenes {
 		galaxy.modifier = new Vector3 (1, 0, 1);
 		galaxy.colorWeight = new float[0];
 
-		// The hover region, on its own layer, at the galaxy's centre.
+		// The hover region, on its own layer, above the tour's path: its 2D ray runs in the XY plane
+		// from the camera, so the region is hovered when the mouse points at it from the screen's centre.
 		GameObject region = new GameObject ("Hover Region");
 		region.layer = 8;
-		region.AddComponent<BoxCollider2D> ().size = new Vector2 (4, 4);
+		region.transform.position = new Vector3 (0, 12, 0);
+		region.AddComponent<BoxCollider> ().size = new Vector3 (4, 4, 1);
 		MouseHoverSector hover = region.AddComponent<MouseHoverSector> ();
 		hover.hoverRegion = region;
 		hover.anim = region.AddComponent<Animator> ();

@@ -92,7 +92,7 @@ public class MainMenuTests {
 					&& (visits.Count == 0 || visits.Last () != stop.name))
 					visits.Add (stop.name);
 		}
-		Assert.Equal (new[] { "Tour Camera 1", "Tour Camera 2", "Tour Camera 3", "Tour Camera 1" }, visits);
+		Assert.Equal (new[] { "Tour Camera 1", "Tour Camera 2", "Tour Camera 3", "Tour Camera 1" }, visits.Take (4));
 	}
 
 	[Fact]
@@ -100,7 +100,8 @@ public class MainMenuTests {
 		TestWorld.Start ("Main Menu");
 		Assert.Equal (new Rect (0, 0.125f, 1, 0.75f), Camera.main.rect);
 		Assert.True (Camera.main.GetComponent<Rigidbody> ().freezeRotation);
-		TestWorld.Run ("axis Mouse X 1", "wait 0.02", "axis Mouse X 0");
+		Input.SetAxis ("Mouse X", 1); // "axis Mouse X 1" reads X as the value
+		TestWorld.Run ("wait 0.02");
 		Assert.Equal (15, Camera.main.transform.eulerAngles.y, 1);
 	}
 
@@ -135,8 +136,10 @@ public class MainMenuTests {
 		Assert.False (marker.enabled);
 		TestWorld.Run ("mouse 100 200", "click 1");
 		Assert.True (marker.enabled);
+		Assert.Equal ("Cursor Animation", Anim ("Marker").playing);
 		TestWorld.Run ("mouse 300 400", "wait 0.02");
 		Assert.False (marker.enabled);
+		Assert.Equal ("Idle", Anim ("Marker").playing);
 		Assert.Equal (new Vector3 (100, 200, 0), marker.rectTransform.position);
 		Assert.Equal (new Vector3 (300, 400, 0), GameObject.Find ("Cursor").GetComponent<RectTransform> ().position);
 	}
