@@ -151,7 +151,6 @@ public static partial class Scenes {
 		GameObject panel = SlidingPanel ("ResourcePanel");
 		ResourcePanelManager resources = panel.AddComponent<ResourcePanelManager> ();
 		resources.baseWidth = 1024;
-		resources.baseHeight = 768;
 		resources.lerpSpeed = 5;
 		resources.territoryAudio = panel.AddComponent<AudioSource> ();
 		resources.playerSliders = ResourceBars ("Player", panel.transform);
@@ -177,7 +176,6 @@ public static partial class Scenes {
 		GameObject panel = SlidingPanel ("IFFPanel");
 		IFFPanelManager iff = panel.AddComponent<IFFPanelManager> ();
 		iff.baseWidth = 1024;
-		iff.baseHeight = 768;
 		iff.lerpSpeed = 5;
 		iff.orangeSliders = StageBars ("Orange", panel.transform, out iff.orangeAnim);
 		iff.greenSliders = StageBars ("Green", panel.transform, out iff.greenAnim);
@@ -198,7 +196,6 @@ public static partial class Scenes {
 		GameObject panel = SlidingPanel ("UpgradePanel");
 		UpgradePanelManager upgrades = panel.AddComponent<UpgradePanelManager> ();
 		upgrades.baseWidth = 1024;
-		upgrades.baseHeight = 768;
 		upgrades.lerpSpeed = 5;
 		upgrades.startingCost = 20;
 		upgrades.defaultImage = new Texture ();
@@ -207,7 +204,6 @@ public static partial class Scenes {
 		upgrades.highlightedColor = Color.green;
 		upgrades.deniedColor = Color.red;
 		upgrades.confirmedColor = Color.cyan;
-		upgrades.disabledColor = Color.grey;
 		upgrades.attackText = new Text[3];
 		upgrades.defenseText = new Text[2];
 		for (int i = 0; i < 5; i++) {
