@@ -3,7 +3,7 @@ using UnityEngine.UI;
 
 // The "Shop" scene: the intro (ShopFade, ShopMoveCamera, ShopMovePlayer), the shop panel with a
 // buy list and a sell list (ShopBuySell over ShopResources), and LeaveSystem (hold Tab).
-// Players type: call BuyList Expand N | call BuyList Purchase "Iridium 1" | call BuyList Confirm |
+// Players type: call BuyList Expand N | call BuyList Purchase Iridium 1 | call BuyList Confirm |
 // call BuyList Cancel | call Sell Buttoned false | call Buy Buttoned true | call SellList ... | key Tab 2
 public static partial class Scenes {
 
@@ -20,8 +20,6 @@ public static partial class Scenes {
 		fade.cam = ShopCamera ("Intro Camera", true);
 		fade.secondCam = ShopCamera ("Shop Camera", false);
 		fade.screen = ShopUI ("Fade Screen", null).AddComponent<RawImage> ();
-		fade.screen.texture = new Texture ();
-		fade.screen.color = Color.white;
 		fade.sun = new GameObject ("Sun");
 		fade.shopPanel = shopPanel;
 		fade.beginWait = 1; fade.fovStart = 60; fade.fovEnd = 40; fade.fovTime = 0.5f;
@@ -46,6 +44,7 @@ public static partial class Scenes {
 		ShopBuySell sell = ShopUI ("Sell", shopPanel.transform).AddComponent<ShopBuySell> ();
 		ShopBuySell buy = ShopUI ("Buy", shopPanel.transform).AddComponent<ShopBuySell> ();
 		sell.sell = true;
+		// The sell list pays 0.8 of the buy list's price.
 		ShopList ("Sell", "Selling", sell.transform, held, credits, 0.8f);
 		ShopResources buyList = ShopList ("Buy", "Buying", buy.transform, held, credits, 1);
 		sell.hideList = new GameObject[] { buyList.gameObject };
@@ -53,7 +52,7 @@ public static partial class Scenes {
 
 		LeaveSystem leave = new GameObject ("Leave").AddComponent<LeaveSystem> ();
 		leave.holdTime = 1.5f;
-		ShopText ("Leave Text", leave.transform).text = "Hold Tab to leave";
+		ShopText ("Leave Text", leave.transform);
 		Slider slider = ShopUI ("Leave Slider", leave.transform).AddComponent<Slider> ();
 		slider.fillRect = ShopUI ("Fill", slider.transform).GetComponent<RectTransform> ();
 		slider.fillRect.gameObject.AddComponent<Image> ();
