@@ -36,9 +36,8 @@ public class EnterSystem : MonoBehaviour
     public void Buttoned()
     {
         // Passes the designation without its sector prefix ("A-12" gives "12"), as StarController
-        // does; nothing looked at enters nothing.
-        if (!string.IsNullOrEmpty(currentSystem))
-            GameManager.instance.EnterSystem(currentSystem.Substring(2));
+        // does; the empty string still enters nothing.
+        GameManager.instance.EnterSystem(currentSystem?.Substring(currentSystem.IndexOf('-') + 1));
     }
 
     public void ReturnToMainMenu()

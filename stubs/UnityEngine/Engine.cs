@@ -138,7 +138,7 @@ namespace UnityEngine {
 			return Guard (() => Messages.Call (mb, m, arg));
 		}
 
-		static object Guard (Func<object> action) {
+		internal static object Guard (Func<object> action) {
 			try {
 				return action ();
 			} catch (Exception e) {

@@ -343,7 +343,7 @@ namespace UnityEngine {
 				if (m == null)
 					continue;
 				received = true;
-				Call (mb, m, value);
+				Engine.Guard (() => Call (mb, m, value));
 			}
 			return received;
 		}
