@@ -41,9 +41,13 @@ public static class Commands {
 				Input.SetMouseButton (mouseButton, false);
 				break;
 			case "call":
-				GameObject receiver = Find (words[1], output);
+				// The object's name may have spaces: the longest run of words that names one is taken.
+				int n = words.Length - 2;
+				while (n > 1 && GameObject.Find (string.Join (" ", words.Skip (1).Take (n))) == null)
+					n--;
+				GameObject receiver = Find (string.Join (" ", words.Skip (1).Take (n)), output);
 				if (receiver != null)
-					receiver.SendMessage (words[2], words.Length > 3 ? string.Join (" ", words.Skip (3)) : null, SendMessageOptions.RequireReceiver);
+					receiver.SendMessage (words[n + 1], words.Length > n + 2 ? string.Join (" ", words.Skip (n + 2)) : null, SendMessageOptions.RequireReceiver);
 				break;
 			case "screen":
 				Screen (output);

@@ -258,11 +258,14 @@ namespace UnityEngine {
 			foreach ((Collider a, Collider b) in now)
 				Notify (a, b, bodies, touching.Contains ((a, b)) ? "Stay" : "Enter");
 			foreach ((Collider a, Collider b) in touching.ToArray ())
-				if (!now.Contains ((a, b)) && !a.destroyed && !b.destroyed)
+				if (!now.Contains ((a, b)) && Live (a) && Live (b))
 					Notify (a, b, bodies, "Exit");
 			touching.Clear ();
 			touching.UnionWith (now);
 		}
+
+		// A destroyed or deactivated collider gets no Exit, as in Unity.
+		static bool Live (Collider c) { return !c.destroyed && c.enabled && c.gameObject.activeInHierarchy; }
 
 		static void Notify (Collider a, Collider b, Dictionary<Collider, Rigidbody> bodies, string phase) {
 			bool trigger = a.isTrigger || b.isTrigger;
