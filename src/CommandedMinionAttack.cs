@@ -27,8 +27,7 @@ public class CommandedMinionAttack : AbstractedMinion {
 					return minion.transform.position;
 				}
 			case 3:
-				// Slot 3 waits for slots 0 and 1 only, so it can attack alongside slot 2.
-				if (minions[0] == null && minions[1] == null) {
+				if (minions[0] == null && minions[1] == null && minions[2] == null) {
 					return GetAttackVector(minion);
 				}
 				else {

@@ -31,7 +31,7 @@ public class CommandedMinionPatrol : AbstractedMinion {
 					return GetPatrolVector(minion, 2);
 				}
 			case 3:
-				if (minions[0] == null && minions[1] == null && GetComponent<EnemyAI>().GetAIType() == EnemyAI.AIType.Attack) {
+				if (minions[0] == null && minions[1] == null && minions[2] == null && GetComponent<EnemyAI>().GetAIType() == EnemyAI.AIType.Attack) {
 					minion.GetComponent<EnemyAI>().SetAIType(EnemyAI.AIType.Attack, GetComponent<EnemyAI>().GetAttackTarget());
 					return minion.transform.position;
 				}

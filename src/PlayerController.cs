@@ -301,6 +301,16 @@ public class PlayerController: MonoBehaviour {
 			
 			//Overheating
 
+			if(heatSink1Scale.y >= 1) 
+			{
+				heatSink1Ovr = true;
+			}
+			
+			if(heatSink2Scale.y >= 1) 
+			{
+				heatSink2Ovr = true;
+			}
+			
 			if(heatSink3Scale.y >= 1) 
 			{
 				// This check runs before the clamp below, so any value that reached 1 or more this
@@ -480,7 +490,7 @@ public class PlayerController: MonoBehaviour {
 					if (Time.time > nextFire) 
 					{
 						nextFire = Time.time + fireRate;
-						Instantiate(shot, (shotRight ? shotSpawnRight.position : shotSpawnLeft.position), shotSpawnRight.rotation);
+						(Instantiate(shot, (shotRight ? shotSpawnRight.position : shotSpawnLeft.position), shotSpawnRight.rotation) as GameObject).GetComponent<OnCollide>().SetShotFrom(gameObject);
 						shotRight = !shotRight;
 						heatSink1Scale.y += heatSink1Frc;
 						GetComponent<AudioSource>().Play ();
@@ -496,6 +506,16 @@ public class PlayerController: MonoBehaviour {
 			}
 			
 			//Overheating
+			
+			if(heatSink1Scale.y >= 1) 
+			{
+				heatSink1Ovr = true;
+			}
+			
+			if(heatSink2Scale.y >= 1) 
+			{
+				heatSink2Ovr = true;
+			}
 			
 			if(heatSink3Scale.y >= 1) 
 			{
