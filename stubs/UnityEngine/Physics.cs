@@ -303,7 +303,8 @@ namespace UnityEngine {
 			Vector3 dir = direction.normalized;
 			bool found = false;
 			foreach (Collider c in Colliders ()) {
-				if ((layerMask & (1 << c.gameObject.layer)) == 0)
+				// As in Unity, a collider the ray starts inside is not hit.
+				if ((layerMask & (1 << c.gameObject.layer)) == 0 || c.bounds.Contains (origin))
 					continue;
 				if (c.bounds.IntersectRay (origin, dir, out float d) && d <= maxDistance && (!found || d < hitInfo.distance)) {
 					found = true;
