@@ -23,9 +23,9 @@ public static partial class Scenes {
 			new[] { "Wing Leader", "Fighter", "Fighter" }, new[] { "Squad Leader", "Fighter", "Bomber" }));
 	}
 
-	// Player at the origin facing +z; group g (from 1) is centred 300 * g ahead, groups 300 apart,
-	// so no ship finds a leader in another group (EnemyAI.maxSearchDis is 100). Ships are named
-	// "Group <g> <kind>", minions numbered.
+	// Player at the origin facing +z; the groups lie 300 ahead and on, over 200 apart, so no ship
+	// finds a leader in another group (EnemyAI.maxSearchDis is 100). Each ship patrols round its
+	// group's centre. Names: "Group <g> <kind>", numbered when a kind repeats in the group.
 	static void BuildEliminate (bool spawned, params string[][] groups) {
 		GameObject hud = new GameObject ("HUD", typeof(RectTransform));
 		GameObject player = BuildPlayer (hud.transform, Vector3.zero);
@@ -140,6 +140,8 @@ public static partial class Scenes {
 		controller.heatSink2Border = Child (sinks.transform, "Heat Sink 2 Border", Vector3.zero).AddComponent<Image> ();
 		controller.heatSink3 = Child (sinks.transform, "Heat Sink 3", Vector3.zero).AddComponent<RawImage> ();
 		controller.heatSink3Border = Child (sinks.transform, "Heat Sink 3 Border", Vector3.zero).AddComponent<Image> ();
+		foreach (Image border in sinks.GetComponentsInChildren<Image> ())
+			border.color = controller.stableColor;
 
 		GameObject bars = Child (hud, "Health Bars", Vector3.zero);
 		HealthController healthBars = bars.AddComponent<HealthController> ();
@@ -210,8 +212,6 @@ public static partial class Scenes {
 		ship.tag = "Enemy";
 		Rigidbody body = ship.AddComponent<Rigidbody> ();
 		body.useGravity = false;
-		body.drag = 1;
-		body.freezeRotation = true;
 		ship.AddComponent<BoxCollider> ().size = new Vector3 (4, 2, 6);
 		BoxCollider space = ship.AddComponent<BoxCollider> ();
 		space.isTrigger = true;
@@ -258,6 +258,7 @@ public static partial class Scenes {
 		controller.spaceTrigger = space;
 		controller.indicatorPrefab = BuildMarkerPrefab ("Indicator");
 		controller.speed = kind == "Bomber" ? 18 : 25;
+		controller.turnSpeed = 3;
 
 		Shooting guns = ship.AddComponent<Shooting> ();
 		guns.laser = laser;

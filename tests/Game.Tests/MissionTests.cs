@@ -1,0 +1,385 @@
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using AIType = EnemyAI.AIType;
+using Owner = GameManager.Owner;
+
+// The Eliminate missions, entered the way the Galaxy enters a system.
+public class MissionTests {
+
+	// A GameManager holding what the Galaxy holds when a system is entered (its own Start needs
+	// the whole Galaxy scene), then GetStarSituation and EnterSystemBasedOnSituation as the Galaxy
+	// calls them. Credits 1000.
+	static GameManager Enter (Owner owner, Owner[] attackers = null, int[] upgrades = null, int seed = 1) {
+		Engine.Reset ();
+		Scenes.RegisterAll ();
+		Random.InitState (seed);
+		GameManager gm = new GameObject ("Game Manager").AddComponent<GameManager> ();
+		gm.enabled = false;
+		Object.DontDestroyOnLoad (gm);
+		GameManager.instance = gm;
+		Color[] colors = { Color.grey, new Color (1, 0.5f, 0), Color.green, new Color (0.6f, 0, 1), Color.white };
+		Dictionary<Owner, GameManager.Faction> factions = new Dictionary<Owner, GameManager.Faction> ();
+		foreach (Owner o in System.Enum.GetValues (typeof(Owner)))
+			factions[o] = new GameManager.Faction (o, new[] { 0, 0, 0, 0, 0, 0, 1000 }, colors[(int)o]);
+		Set (gm, "factions", factions);
+		Set (gm, "resourceChange", GameManager.Faction.ToArray ().ToDictionary (s => s, s => 0));
+		Set (gm, "upgrades", upgrades ?? new int[7]);
+		Set (gm, "opposition", new Owner[4]);
+		gm.stars = new[] { new GameManager.Star { owner = owner, designation = "Test", skybox = new Material () } };
+		foreach (Owner a in attackers ?? new Owner[0])
+			factions[a].target = gm.stars[0];
+		gm.EnterSystemBasedOnSituation (gm.GetStarSituation (gm.stars[0]));
+		Engine.Step ();
+		Engine.Step ();
+		return gm;
+	}
+
+	static void Set (object o, string field, object value) {
+		o.GetType ().GetField (field, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue (o, value);
+	}
+
+	static object Get (object o, string field) {
+		return o.GetType ().GetField (field, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue (o);
+	}
+
+	static GameObject Player { get { return GameObject.FindWithTag ("Player"); } }
+	static GameObject Ship (string name) { return GameObject.Find (name); }
+	static EnemyAI AI (string name) { return Ship (name).GetComponent<EnemyAI> (); }
+	static float Sink (int n) { return GameObject.Find ("Heat Sink " + n).transform.localScale.y; }
+	static Image Border (int n) { return GameObject.Find ("Heat Sink " + n + " Border").GetComponent<Image> (); }
+	static GameObject[] Shots () { return Object.FindObjectsOfType<OnCollide> ().Where (s => s.name == "Player Shot(Clone)").Select (s => s.gameObject).ToArray (); }
+	static void Kill (string name) { Ship (name).GetComponent<Health> ().TakeDamage (1000, Player); }
+	static GameObject[] Group (int g) { return Object.FindObjectsOfType<EnemyAI> ().Where (a => a.name.StartsWith ("Group " + g + " ")).Select (a => a.gameObject).ToArray (); }
+
+	static GameObject Fire (GameObject prefab, GameObject from, Vector3 at) {
+		GameObject shot = Object.Instantiate (prefab, at, Quaternion.identity);
+		shot.GetComponent<OnCollide> ().SetShotFrom (from);
+		return shot;
+	}
+
+	// Job 1
+	[Fact]
+	public void TheMissionOpensWithItsObjectiveTheSystemSkyAndTheEncounterFactions () {
+		GameManager gm = Enter (Owner.Green, new[] { Owner.Orange });
+		Assert.Equal ("Scenario - Eliminate 2", Engine.LoadedScene);
+		string screen = TestWorld.Run ("screen");
+		Assert.Contains ("Objective Name: Eliminate Hostiles", screen);
+		Assert.Contains ("Objective Description: Destroy every hostile group in the system", screen);
+		Assert.Contains ("Completion: 0/4", screen);
+		Assert.Same (gm.stars[0].skybox, GameObject.FindWithTag ("MainCamera").GetComponent<Skybox> ().material);
+		Owner[] expected = { Owner.Green, Owner.Orange, Owner.Grey, Owner.Grey };
+		for (int g = 1; g <= 4; g++)
+			foreach (GameObject ship in Group (g)) {
+				Assert.Equal (expected[g - 1], ship.GetComponent<EnemyController> ().faction);
+				Assert.Equal (gm.GetFaction (expected[g - 1]).color, ship.GetComponentsInChildren<Image> (true).First (i => i.name == "Inside").color);
+			}
+		Assert.DoesNotContain ("Objective Name", TestWorld.Run ("wait 8.1", "screen"));
+		Assert.Contains ("Objective Name: Eliminate Hostiles", TestWorld.Run ("button Back", "screen"));
+	}
+
+	// Job 2
+	[Fact]
+	public void TheShipFliesOnThrottleRollTurnJumpAndDragWithinItsLimits () {
+		Enter (Owner.Green);
+		Rigidbody body = Player.GetComponent<Rigidbody> ();
+		TestWorld.Run ("axis Vertical 1", "wait 1");
+		Assert.True (body.velocity.z > 15 && Player.GetComponent<PlayerController> ().throttle > 0.9f && Sink (2) > 0);
+		Assert.Contains ("Velocity: 60 m/s", TestWorld.Run ("wait 3", "axis Vertical 0", "screen"));
+		Assert.Equal (60, body.velocity.magnitude, 2);
+
+		TestWorld.Run ("axis Drag -1", "wait 0.1", "axis Drag 0", "wait 0.1");
+		Assert.Equal (2, body.drag);
+		TestWorld.Run ("axis Drag -1", "wait 0.1", "axis Drag 0", "axis Jump 1", "wait 0.5", "axis Jump 0");
+		Assert.Equal (0, body.drag);
+		Assert.True (body.velocity.y > 5);
+
+		TestWorld.Run ("axis Horizontal 1", "wait 0.2", "axis Horizontal 0");
+		Assert.True (Mathf.Abs (Vector3.Dot (body.angularVelocity, Player.transform.forward)) > 0.3f);
+		body.angularVelocity = Vector3.zero;
+		Input.SetAxis ("Mouse X", 1);
+		TestWorld.Run ("wait 0.2");
+		Input.SetAxis ("Mouse X", 0);
+		Assert.True (Mathf.Abs (Vector3.Dot (body.angularVelocity, Player.transform.up)) > 0.3f);
+		body.angularVelocity = Vector3.zero;
+		TestWorld.Run ("mouse 512 384");
+		Input.SetMouseButton (1, true);
+		TestWorld.Run ("wait 0.02", "mouse 512 600", "wait 0.2");
+		Input.SetMouseButton (1, false);
+		Assert.True (Mathf.Abs (Vector3.Dot (body.angularVelocity, Player.transform.right)) > 0.3f);
+
+		Player.transform.position = new Vector3 (5000, 0, -5000);
+		TestWorld.Run ("wait 0.02");
+		Assert.Equal (new Vector3 (2000, Player.transform.position.y, -2000), Player.transform.position);
+	}
+
+	// Job 3
+	[Fact]
+	public void Fire1AlternatesTheGunsEveryFireRateAndEachShotHeatsSinkOne () {
+		Enter (Owner.Green);
+		TestWorld.Run ("button Fire1 0.5");
+		GameObject[] shots = Shots ();
+		Assert.InRange (shots.Length, 4, 7);
+		Assert.Contains (shots, s => s.transform.position.x == -1.5f);
+		Assert.Contains (shots, s => s.transform.position.x == 1.5f);
+		Assert.InRange (Sink (1), 0.1f, 0.5f);
+	}
+
+	// Job 4
+	[Fact]
+	public void TargetCyclesThroughEnemiesInRangeResetsWhenHeldAndTakesTheNextWhenOneDies () {
+		Enter (Owner.Green);
+		GameController controller = GameObject.FindWithTag ("GameController").GetComponent<GameController> ();
+		TestWorld.Run ("button Target");
+		GameObject first = Object.FindObjectOfType<TargetCanvasController> ().transform.parent.gameObject;
+		TestWorld.Run ("wait 0.02", "button Target");
+		GameObject second = Object.FindObjectOfType<TargetCanvasController> ().transform.parent.gameObject;
+		Assert.Equal ("Enemy", second.tag);
+		Assert.NotSame (first, second);
+		Assert.False (controller.targetIndicator.enabled);
+
+		Player.transform.rotation = Quaternion.Euler (0, 90, 0);
+		TestWorld.Run ("wait 1");
+		Assert.True (controller.targetIndicator.enabled);
+
+		second.GetComponent<Health> ().TakeDamage (1000, Player);
+		TestWorld.Run ("wait 0.1");
+		GameObject next = Object.FindObjectOfType<TargetCanvasController> ().transform.parent.gameObject;
+		Assert.True (second == null && next != null);
+
+		TestWorld.Run ("wait 0.02", "button Target 1");
+		Assert.Null (Object.FindObjectOfType<TargetCanvasController> ());
+	}
+
+	// Job 5
+	[Fact]
+	public void SquadsPatrolTheirGroundAndAttackTogetherWhenTheySeeThePlayerOrAreHit () {
+		Enter (Owner.Green);
+		EnemyAI commander = AI ("Group 1 Commander"), wing = AI ("Group 2 Wing Leader");
+		Vector3 start = commander.transform.position;
+		TestWorld.Run ("wait 3");
+		Assert.True (Vector3.Distance (start, commander.transform.position) > 20);
+		Assert.InRange (Vector3.Distance (commander.moveTarget, commander.transform.position), 0, 80);
+
+		Ship ("Group 1 Fighter 4").GetComponent<Health> ().TakeDamage (1, Player);
+		Assert.All (Group (1), s => Assert.Equal (AIType.Attack, s.GetComponent<EnemyAI> ().GetAIType ()));
+		Assert.Equal (AIType.Patrol, wing.GetAIType ());
+
+		Player.transform.position = wing.transform.position + Vector3.back * 90;
+		TestWorld.Run ("wait 0.1");
+		Assert.Equal (AIType.Attack, wing.GetAIType ());
+		Assert.Same (Player, wing.GetAttackTarget ());
+		float distance = Vector3.Distance (Player.transform.position, wing.transform.position);
+		TestWorld.Run ("wait 2");
+		Assert.True (Vector3.Distance (Player.transform.position, wing.transform.position) < distance);
+		Assert.Contains (Object.FindObjectsOfType<OnCollide> (), s => s.name == "Laser(Clone)");
+
+		EnemyController a = Ship ("Group 2 Fighter 1").GetComponent<EnemyController> (), b = Ship ("Group 2 Fighter 2").GetComponent<EnemyController> ();
+		a.speed = b.speed = 0;
+		b.transform.position = a.transform.position + Vector3.right * 4;
+		TestWorld.Run ("wait 1");
+		Assert.True (Vector3.Distance (a.transform.position, b.transform.position) > 4.2f);
+	}
+
+	// Job 6
+	[Fact]
+	public void EnemyFireWearsTheShieldThenTheHealthAndTheBarsFollow () {
+		Enter (Owner.Green);
+		Health health = Player.GetComponent<Health> ();
+		GameObject wing = Ship ("Group 2 Wing Leader");
+		Player.transform.position = wing.transform.position + Vector3.back * 160;
+		wing.GetComponent<Health> ().TakeDamage (1, Player);
+		TestWorld.Run ("wait 4");
+		Assert.True (health.GetShield () < 30);
+		Assert.True (GameObject.Find ("Health Bars").GetComponent<HealthController> ().rechargeBar.enabled);
+		Assert.Equal (health.GetShield () / 50, GameObject.Find ("Shield Bar").transform.localScale.x, 3);
+		Assert.Equal (health.GetHealth () / 100, GameObject.Find ("Health Bar").transform.localScale.x, 3);
+	}
+
+	// Job 7
+	[Fact]
+	public void WinningShowsVictoryHandsTheStandingChangesToTheManagerAndLeavesAsAVictory () {
+		GameManager gm = Enter (Owner.Green, new[] { Owner.Orange });
+		GameObject target = Ship ("Group 1 Fighter 1");
+		target.GetComponent<EnemyController> ().speed = 0;
+		target.transform.position = new Vector3 (0, 0, 20);
+		TestWorld.Run ("button Fire1 0.15");
+		foreach (GameObject ship in Object.FindObjectsOfType<EnemyAI> ().Select (a => a.gameObject))
+			if (ship != target)
+				ship.GetComponent<Health> ().TakeDamage (1000, Player);
+		TestWorld.Run ("wait 0.1");
+		Assert.DoesNotContain ("Victory", TestWorld.Run ("screen"));
+		target.GetComponent<Health> ().TakeDamage (1000, Player);
+		Assert.Contains ("Objective Name: Victory", TestWorld.Run ("wait 0.1", "screen"));
+		Dictionary<Owner, float> change = (Dictionary<Owner, float>)Get (gm, "IFFChange");
+		Assert.True (change[Owner.Green] > 0 && change[Owner.Orange] < 0 && change[Owner.Grey] < 0);
+
+		TestWorld.Run ("key Tab 2.1");
+		Assert.Equal ("Galaxy", Engine.LoadedScene);
+		Assert.True (gm.WasVictory ());
+	}
+
+	// Job 8
+	[Fact]
+	public void DeathCostsFivePercentOfTheCreditsAndShowsDefeat () {
+		GameManager gm = Enter (Owner.Grey, seed: 2);
+		Assert.Equal ("Scenario - Eliminate 1 Bandits", Engine.LoadedScene);
+		Player.GetComponent<Health> ().TakeDamage (1000);
+		Assert.Contains ("Objective Name: Defeat", TestWorld.Run ("wait 0.1", "screen"));
+		Assert.Equal (950, gm.GetResource (Owner.Neutral, GameManager.Significance.Shop));
+	}
+
+	// Job 9
+	[Fact]
+	public void HoldingTabFillsTheSliderAndReturnsToTheGalaxyWithTheResult () {
+		GameManager gm = Enter (Owner.Green);
+		gm.ReturnFromMission (true);
+		Input.SetKey (KeyCode.Tab, true);
+		Engine.Run (1);
+		Assert.Equal (0.5f, GameObject.Find ("Leave Slider").GetComponent<Slider> ().value, 1);
+		Assert.Contains ("Leave Text: Hold Tab to leave the system", TestWorld.Run ("screen"));
+		TestWorld.Run ("key Tab 1.1");
+		Assert.Equal ("Galaxy", Engine.LoadedScene);
+		Assert.False (gm.WasVictory ());
+	}
+
+	// Job 10
+	[Fact]
+	public void UpgradesBoughtOnTheMapApplyToTheShipAndItsShield () {
+		Enter (Owner.Green, null, new[] { 0, 5, 5, 0, 5, 5, 5 });
+		PlayerController ship = Player.GetComponent<PlayerController> ();
+		Health health = Player.GetComponent<Health> ();
+		Assert.Equal (0.08f / 1.5f, ship.fireRate, 4);
+		Assert.Equal (30, ship.acceleration, 3);
+		Assert.Equal (30, ship.deceleration, 3);
+		Assert.Equal (150, health.GetHealth (), 3);
+		Assert.Equal (75, health.GetShield (), 3);
+		Assert.Equal (2, health.shieldRechargeDelay, 3);
+		Assert.Equal (15, health.shieldRechargeRate, 3);
+		Assert.Equal (60, Ship ("Group 1 Squad Leader").GetComponent<Health> ().GetHealth ());
+	}
+
+	[Fact]
+	public void AFullSinkOneStopsTheGunsAndSinkTwoTheThrustUntilTheyCoolBelowAFifth () {
+		Enter (Owner.Green);
+		PlayerController ship = Player.GetComponent<PlayerController> ();
+		Player.transform.rotation = Quaternion.Euler (0, 180, 0);
+		Input.SetButton ("Fire1", true);
+		for (int i = 0; i < 1000 && Border (1).color == ship.stableColor; i++)
+			Engine.Step ();
+		Assert.Equal (1, Sink (1), 2);
+		Engine.Run (0.5f);
+		Assert.DoesNotContain (Shots (), s => Vector3.Distance (s.transform.position, Player.transform.position) < 50);
+		Assert.NotEqual (ship.stableColor, GameObject.Find ("Heat Sinks").GetComponent<Image> ().color);
+		Input.SetButton ("Fire1", false);
+		TestWorld.Run ("wait 2.5");
+		Assert.True (Sink (1) > 0.2f && Border (1).color != ship.stableColor);
+		TestWorld.Run ("wait 1", "button Fire1");
+		Assert.Equal (ship.stableColor, Border (1).color);
+		Assert.Contains (Shots (), s => Vector3.Distance (s.transform.position, Player.transform.position) < 10);
+
+		TestWorld.Run ("axis Vertical 1");
+		for (int i = 0; i < 1000 && Border (2).color == ship.stableColor; i++)
+			Engine.Step ();
+		Assert.Equal (1, Sink (2), 2);
+		float throttle = ship.throttle;
+		TestWorld.Run ("wait 0.5");
+		Assert.True (ship.throttle < throttle - 0.5f);
+	}
+
+	[Fact]
+	public void ShieldsRechargeOnlyAfterTheirDelayAndTheRechargeBarShowsTheWait () {
+		Enter (Owner.Green);
+		Health health = Player.GetComponent<Health> ();
+		RawImage recharge = GameObject.Find ("Health Bars").GetComponent<HealthController> ().rechargeBar;
+		health.TakeDamage (30);
+		TestWorld.Run ("wait 1.5");
+		Assert.Equal (20, health.GetShield ());
+		Assert.True (recharge.enabled);
+		Assert.Equal (0.5f, recharge.transform.localScale.x, 1);
+		TestWorld.Run ("wait 2.5");
+		Assert.False (recharge.enabled);
+		Assert.InRange (health.GetShield (), 21, 30);
+		health.TakeDamage (70);
+		Assert.True (health.GetShield () == 0 && health.GetHealth () < 100 && health.GetHealth () > 55);
+	}
+
+	[Fact]
+	public void ShotsAndChargesHurtThePlayerAndOtherFactionsButSpareTheirOwnSide () {
+		Enter (Owner.Green, new[] { Owner.Orange });
+		GameObject green = Ship ("Group 1 Squad Leader"), greenMate = Ship ("Group 1 Fighter 1");
+		GameObject orange = Ship ("Group 2 Wing Leader"), bomber = Ship ("Group 2 Bomber"), grey = Ship ("Group 3 Fighter 1");
+		GameObject laser = green.GetComponent<Shooting> ().laser, charge = bomber.GetComponent<Shooting> ().laser;
+		Fire (laser, green, greenMate.transform.position);
+		Fire (laser, green, orange.transform.position);
+		Fire (laser, green, Player.transform.position);
+		GameObject held = Fire (charge, bomber, orange.transform.position + Vector3.up * 5);
+		Fire (charge, bomber, greenMate.transform.position + Vector3.up * 5);
+		TestWorld.Run ("wait 0.02");
+		Assert.Equal (0, greenMate.GetComponent<Health> ().GetShield ());
+		Assert.Equal (20, greenMate.GetComponent<Health> ().GetHealth (), 0);
+		Assert.Equal (25, orange.GetComponent<Health> ().GetShield ());
+		Assert.Equal (45, Player.GetComponent<Health> ().GetShield ());
+		Assert.True (held != null);
+
+		// The player's shots, from FixedUpdate too, carry the player's side: they hit the bandits.
+		grey.GetComponent<EnemyController> ().speed = 0;
+		grey.transform.position = new Vector3 (0, 0, 20);
+		TestWorld.Run ("button Fire1 0.3");
+		Assert.True (grey.GetComponent<Health> ().GetShield () < 10);
+	}
+
+	[Fact]
+	public void ShipsFollowTheNextRankUpOfTheirOwnFactionWhileItHasRoom () {
+		Enter (Owner.Green);
+		EnemyAI commander = AI ("Group 1 Commander"), wing = AI ("Group 2 Wing Leader");
+		Assert.False (AI ("Group 1 Squad Leader").CanGainMinions ());
+		Assert.True (commander.CanGainMinions ());
+		TestWorld.Run ("wait 9");
+		Kill ("Group 1 Squad Leader");
+		Ship ("Group 2 Wing Leader").GetComponent<EnemyController> ().SetFaction (Owner.Orange);
+		wing.transform.position = Ship ("Group 1 Fighter 1").transform.position + Vector3.right * 10;
+		TestWorld.Run ("wait 1.5");
+		Assert.False (commander.CanGainMinions ());
+		Assert.True (wing.CanGainMinions ());
+	}
+
+	[Fact]
+	public void ACommandedMinionAttacksOnlyWhenEveryEarlierSlotIsEmpty () {
+		Enter (Owner.Green);
+		EnemyAI leader = AI ("Group 1 Squad Leader");
+		GameObject third = Ship ("Group 1 Fighter 3"), fourth = Ship ("Group 1 Fighter 4");
+		ArrayList slots = new ArrayList { null, null, third, fourth };
+		leader.SetAIType (AIType.Attack, Player);
+		Assert.Equal (fourth.transform.position, leader.minionAttackAI.GetMinionTarget (fourth, slots, 20));
+		Assert.Equal (AIType.Patrol, fourth.GetComponent<EnemyAI> ().GetAIType ());
+		leader.minionAttackAI.GetMinionTarget (third, slots, 20);
+		Assert.NotEqual (AIType.Patrol, third.GetComponent<EnemyAI> ().GetAIType ());
+
+		leader.minionPatrolAI.GetMinionTarget (fourth, slots, 20);
+		Assert.Equal (AIType.Patrol, fourth.GetComponent<EnemyAI> ().GetAIType ());
+		slots[2] = null;
+		leader.minionPatrolAI.GetMinionTarget (fourth, slots, 20);
+		Assert.Equal (AIType.Attack, fourth.GetComponent<EnemyAI> ().GetAIType ());
+	}
+
+	[Fact]
+	public void AGroupCountsOnceWhenEveryShipInItIsGone () {
+		Enter (Owner.Grey, new[] { Owner.Purple });
+		Assert.Equal ("Scenario - Eliminate 2 Bandits", Engine.LoadedScene);
+		GameObject[] first = Group (1);
+		foreach (GameObject ship in first.Skip (1))
+			ship.GetComponent<Health> ().TakeDamage (1000, Player);
+		Assert.Contains ("Completion: 0/4", TestWorld.Run ("wait 0.1", "screen"));
+		first[0].GetComponent<Health> ().TakeDamage (1000, Player);
+		Assert.Contains ("Completion: 1/4", TestWorld.Run ("wait 0.1", "screen"));
+		Assert.Equal (0.3f, GameObject.Find ("Objective Completion").transform.localScale.y, 3);
+		foreach (GameObject ship in Group (2))
+			ship.GetComponent<Health> ().TakeDamage (1000, Player);
+		Assert.Contains ("Completion: 2/4", TestWorld.Run ("wait 0.5", "screen"));
+		Assert.False (GameObject.FindWithTag ("GameController").GetComponent<GameController> ().ObjectivesCompleted ());
+	}
+}
