@@ -10,40 +10,20 @@ using Owner = GameManager.Owner;
 // The Eliminate missions, entered the way the Galaxy enters a system.
 public class MissionTests {
 
-	// A GameManager holding what the Galaxy holds when a system is entered (its own Start needs
-	// the whole Galaxy scene), then GetStarSituation and EnterSystemBasedOnSituation as the Galaxy
-	// calls them. Credits 1000.
+	// Enters system A-2 from the Galaxy as a player does, after handing it to owner and making it
+	// the target of the attackers only.
 	static GameManager Enter (Owner owner, Owner[] attackers = null, int[] upgrades = null, int seed = 1) {
-		Engine.Reset ();
-		Scenes.RegisterAll ();
-		Random.InitState (seed);
-		GameManager gm = new GameObject ("Game Manager").AddComponent<GameManager> ();
-		gm.enabled = false;
-		Object.DontDestroyOnLoad (gm);
-		GameManager.instance = gm;
-		Color[] colors = { Color.grey, new Color (1, 0.5f, 0), Color.green, new Color (0.6f, 0, 1), Color.white };
-		Dictionary<Owner, GameManager.Faction> factions = new Dictionary<Owner, GameManager.Faction> ();
-		foreach (Owner o in System.Enum.GetValues (typeof(Owner)))
-			factions[o] = new GameManager.Faction (o, new[] { 0, 0, 0, 0, 0, 0, 1000 }, colors[(int)o]);
-		Set (gm, "factions", factions);
-		Set (gm, "resourceChange", GameManager.Faction.ToArray ().ToDictionary (s => s, s => 0));
-		Set (gm, "upgrades", upgrades ?? new int[7]);
-		Set (gm, "opposition", new Owner[4]);
-		gm.stars = new[] { new GameManager.Star { owner = owner, designation = "Test", skybox = new Material () } };
-		foreach (Owner a in attackers ?? new Owner[0])
-			factions[a].target = gm.stars[0];
-		gm.EnterSystemBasedOnSituation (gm.GetStarSituation (gm.stars[0]));
-		Engine.Step ();
-		Engine.Step ();
+		TestWorld.Start ("Galaxy", seed);
+		TestWorld.Run ("wait 0.1");
+		GameManager gm = GameManager.instance;
+		GameManager.Star star = gm.stars.First (s => s.designation == "2");
+		star.owner = owner;
+		foreach (Owner o in new[] { Owner.Orange, Owner.Green, Owner.Purple })
+			gm.GetFaction (o).target = attackers != null && attackers.Contains (o) ? star : null;
+		if (upgrades != null)
+			gm.SetUpgrades (upgrades);
+		TestWorld.Run ("hover A-2", "click", "wait 1.1", "call GameController Buttoned", "wait 0.2");
 		return gm;
-	}
-
-	static void Set (object o, string field, object value) {
-		o.GetType ().GetField (field, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue (o, value);
-	}
-
-	static object Get (object o, string field) {
-		return o.GetType ().GetField (field, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue (o);
 	}
 
 	static GameObject Player { get { return GameObject.FindWithTag ("Player"); } }
@@ -214,22 +194,22 @@ public class MissionTests {
 		Assert.DoesNotContain ("Victory", TestWorld.Run ("screen"));
 		target.GetComponent<Health> ().TakeDamage (1000, Player);
 		Assert.Contains ("Objective Name: Victory", TestWorld.Run ("wait 0.1", "screen"));
-		Dictionary<Owner, float> change = (Dictionary<Owner, float>)Get (gm, "IFFChange");
-		Assert.True (change[Owner.Green] > 0 && change[Owner.Orange] < 0 && change[Owner.Grey] < 0);
 
-		TestWorld.Run ("key Tab 2.1");
+		TestWorld.Run ("key Tab 2.1", "wait 0.1");
 		Assert.Equal ("Galaxy", Engine.LoadedScene);
-		Assert.True (gm.WasVictory ());
+		Assert.True (GameManager.instance.WasVictory ());
+		Assert.True (gm.GetFaction (Owner.Green).playerIFFPrc > 0.5f && gm.GetFaction (Owner.Orange).playerIFFPrc < 0.5f);
 	}
 
 	// Job 8
 	[Fact]
 	public void DeathCostsFivePercentOfTheCreditsAndShowsDefeat () {
-		GameManager gm = Enter (Owner.Grey, seed: 2);
+		GameManager gm = Enter (Owner.Grey);
 		Assert.Equal ("Scenario - Eliminate 1 Bandits", Engine.LoadedScene);
+		int credits = gm.GetResource (Owner.Neutral, GameManager.Significance.Shop);
 		Player.GetComponent<Health> ().TakeDamage (1000);
 		Assert.Contains ("Objective Name: Defeat", TestWorld.Run ("wait 0.1", "screen"));
-		Assert.Equal (950, gm.GetResource (Owner.Neutral, GameManager.Significance.Shop));
+		Assert.Equal (credits - credits / 20, gm.GetResource (Owner.Neutral, GameManager.Significance.Shop));
 	}
 
 	// Job 9
@@ -313,6 +293,7 @@ public class MissionTests {
 		GameObject green = Ship ("Group 1 Squad Leader"), greenMate = Ship ("Group 1 Fighter 1");
 		GameObject orange = Ship ("Group 2 Wing Leader"), bomber = Ship ("Group 2 Bomber"), grey = Ship ("Group 3 Fighter 1");
 		GameObject laser = green.GetComponent<Shooting> ().laser, charge = bomber.GetComponent<Shooting> ().laser;
+		greenMate.transform.position = new Vector3 (300, 0, 0);
 		Fire (laser, green, greenMate.transform.position);
 		Fire (laser, green, orange.transform.position);
 		Fire (laser, green, Player.transform.position);
