@@ -15,18 +15,27 @@ public static partial class Scenes {
 			new[] { "Wing Leader", "Fighter", "Fighter", "Fighter" },
 			new[] { "Squad Leader", "Bomber", "Bomber" }));
 		// One group per opposition slot: the defender, then up to three attackers.
-		Engine.RegisterScene ("Scenario - Eliminate 2", () => BuildEliminate (true,
-			new[] { "Squad Leader", "Fighter", "Fighter" }, new[] { "Wing Leader", "Fighter", "Bomber" },
-			new[] { "Squad Leader", "Fighter", "Fighter" }, new[] { "Wing Leader", "Fighter", "Fighter" }));
+		Engine.RegisterScene ("Scenario - Eliminate 2", () => {
+			BuildEliminate (true,
+				new[] { "Squad Leader", "Fighter", "Fighter" }, new[] { "Wing Leader", "Fighter", "Bomber" },
+				new[] { "Squad Leader", "Fighter", "Fighter" }, new[] { "Wing Leader", "Fighter", "Fighter" });
+			AddEliminate2Extras ();
+		});
 		Engine.RegisterScene ("Scenario - Eliminate 2 Bandits", () => BuildEliminate (true,
 			new[] { "Wing Leader", "Bomber", "Bomber" }, new[] { "Squad Leader", "Fighter", "Fighter" },
 			new[] { "Wing Leader", "Fighter", "Fighter" }, new[] { "Squad Leader", "Fighter", "Bomber" }));
 	}
 
-	// Player at the origin facing +z; the groups lie 300 ahead and on, over 200 apart, so no ship
-	// finds a leader in another group (EnemyAI.maxSearchDis is 100). Each ship patrols round its
-	// group's centre. Names: "Group <g> <kind>", numbered when a kind repeats in the group.
-	static void BuildEliminate (bool spawned, params string[][] groups) {
+	// More objects for the Eliminate 2 scene (shield generator, scenery), built after the rest by
+	// the file that writes them; without one, nothing.
+	static partial void AddEliminate2Extras ();
+
+	// An Eliminate scene: player at the origin facing +z, camera, one enemy group per list of ship
+	// kinds (up to four; ObjectiveEliminateHostilesSpawned when spawned), then the HUD and
+	// GameController with the objective. The groups lie 300 ahead and on, over 200 apart, so no
+	// ship finds a leader in another group (EnemyAI.maxSearchDis is 100); each patrols round its
+	// centre. Names: "Group <g> <kind>", numbered when a kind repeats in the group.
+	public static GameController BuildEliminate (bool spawned, params string[][] groups) {
 		GameObject hud = new GameObject ("HUD", typeof(RectTransform));
 		GameObject player = BuildPlayer (hud.transform, Vector3.zero);
 		BuildCamera (player);
@@ -69,6 +78,7 @@ public static partial class Scenes {
 		objective.borderColor = Color.white;
 		objective.innerColor = Color.red;
 		controller.objectives = new[] { objective };
+		return controller;
 	}
 
 	static GameObject[] Group (GameObject[][] ships, int g) {
@@ -212,10 +222,10 @@ public static partial class Scenes {
 		ship.tag = "Enemy";
 		Rigidbody body = ship.AddComponent<Rigidbody> ();
 		body.useGravity = false;
-		ship.AddComponent<BoxCollider> ().size = new Vector3 (4, 2, 6);
+		ship.AddComponent<BoxCollider> ().size = new Vector3 (10, 4, 12);
 		BoxCollider space = ship.AddComponent<BoxCollider> ();
 		space.isTrigger = true;
-		space.size = new Vector3 (16, 16, 16);
+		space.size = new Vector3 (20, 20, 20);
 
 		bool leader = kind.Contains ("Leader") || kind == "Commander";
 		Health health = ship.AddComponent<Health> ();

@@ -12,8 +12,8 @@ public class MissionTests {
 
 	// Enters system A-2 from the Galaxy as a player does, after handing it to owner and making it
 	// the target of the attackers only.
-	static GameManager Enter (Owner owner, Owner[] attackers = null, int[] upgrades = null, int seed = 1) {
-		TestWorld.Start ("Galaxy", seed);
+	static GameManager Enter (Owner owner, Owner[] attackers = null, int[] upgrades = null) {
+		TestWorld.Start ("Galaxy");
 		TestWorld.Run ("wait 0.1");
 		GameManager gm = GameManager.instance;
 		GameManager.Star star = gm.stars.First (s => s.designation == "2");
@@ -50,7 +50,7 @@ public class MissionTests {
 		Assert.Contains ("Objective Name: Eliminate Hostiles", screen);
 		Assert.Contains ("Objective Description: Destroy every hostile group in the system", screen);
 		Assert.Contains ("Completion: 0/4", screen);
-		Assert.Same (gm.stars[0].skybox, GameObject.FindWithTag ("MainCamera").GetComponent<Skybox> ().material);
+		Assert.Same (gm.stars[gm.currentStar].skybox, GameObject.FindWithTag ("MainCamera").GetComponent<Skybox> ().material);
 		Owner[] expected = { Owner.Green, Owner.Orange, Owner.Grey, Owner.Grey };
 		for (int g = 1; g <= 4; g++)
 			foreach (GameObject ship in Group (g)) {
@@ -166,7 +166,7 @@ public class MissionTests {
 
 	// Job 6
 	[Fact]
-	public void EnemyFireWearsTheShieldThenTheHealthAndTheBarsFollow () {
+	public void EnemyFireWearsTheShieldAndTheHudBarsFollow () {
 		Enter (Owner.Green);
 		Health health = Player.GetComponent<Health> ();
 		GameObject wing = Ship ("Group 2 Wing Leader");
@@ -321,7 +321,7 @@ public class MissionTests {
 		Assert.True (commander.CanGainMinions ());
 		TestWorld.Run ("wait 9");
 		Kill ("Group 1 Squad Leader");
-		Ship ("Group 2 Wing Leader").GetComponent<EnemyController> ().SetFaction (Owner.Orange);
+		wing.GetComponent<EnemyController> ().SetFaction (Owner.Orange);
 		wing.transform.position = Ship ("Group 1 Fighter 1").transform.position + Vector3.right * 10;
 		TestWorld.Run ("wait 1.5");
 		Assert.False (commander.CanGainMinions ());
