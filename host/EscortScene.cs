@@ -89,9 +89,12 @@ public static partial class Scenes {
 	// - "Background": Done_BGScroller.
 	public static void AddScenery () {
 		GameObject[] rocks = { Engine.Prefab (new GameObject ("Asteroid")), Engine.Prefab (new GameObject ("Tumbling Asteroid")) };
-		rocks[0].AddComponent<Rigidbody> ().useGravity = false;
+		foreach (GameObject rock in rocks) {
+			Rigidbody rockBody = rock.AddComponent<Rigidbody> ();
+			rockBody.useGravity = false;
+			rockBody.angularDrag = 0;
+		}
 		rocks[0].AddComponent<RandomRotator> ().tumble = 0.5f;
-		rocks[1].AddComponent<Rigidbody> ().useGravity = false;
 		rocks[1].AddComponent<Done_RandomRotator> ().tumble = 1;
 		AsteroidSpawner field = new GameObject ("Asteroid Field").AddComponent<AsteroidSpawner> ();
 		field.asteroids = rocks;
@@ -143,7 +146,7 @@ public static partial class Scenes {
 
 		Done_BGScroller background = new GameObject ("Background").AddComponent<Done_BGScroller> ();
 		background.transform.position = new Vector3 (0, -1500, 0);
-		background.scrollSpeed = -0.25f;
-		background.tileSizeZ = 30;
+		background.scrollSpeed = -5;
+		background.tileSizeZ = 20;
 	}
 }
