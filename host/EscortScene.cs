@@ -37,24 +37,25 @@ public static partial class Scenes {
 		controller.objectives = new AbstractObjective[] { escort };
 	}
 
-	// EnemySpawner ("Enemy Spawner"): the "Shield Generator" appears 150 ahead after 4 s, two waves
-	// (a "Squad Leader" and four "Fighter"s) come 8-12 s apart; once it is destroyed the button
-	// "Take System" under hud (wired to GameController.Buttoned) shows.
+	// EnemySpawner ("Enemy Spawner"): the "Shield Generator" appears 150 ahead after 2.5 s, two waves
+	// (a "Squad Leader" and four "Fighter"s) come 5-8 s apart; once it is destroyed (and the last
+	// wait is over) the button "Take System" under hud (wired to GameController.Buttoned) shows.
 	public static void AddShieldGenerator (Transform hud) {
 		GameObject generator = Engine.Prefab (new GameObject ("Shield Generator"));
 		generator.tag = "Enemy";
 		Rigidbody body = generator.AddComponent<Rigidbody> ();
 		body.useGravity = false;
-		body.freezeRotation = true;
+		body.isKinematic = true;
 		generator.AddComponent<BoxCollider> ().size = new Vector3 (30, 30, 30);
 		Health health = generator.AddComponent<Health> ();
-		health.maxHealth = 150;
-		health.maxShield = 100;
+		health.maxHealth = 100;
+		health.maxShield = 50;
 		health.shieldRechargeDelay = 5;
 		health.shieldRechargeRate = 10;
 		health.deathExplosion = Engine.Prefab (new GameObject ("Generator Explosion"));
 		health.deathExplosion.AddComponent<Done_DestroyByTime> ().lifetime = 3;
-		// It stands still (speed 0) and leads no one; it turns to face what it is told of.
+		// It stands still (speed 0; kinematic, so trigger volumes it sits in do not push it through
+		// EnemyController.OnTriggerStay), follows no leader (rank 100) and takes no minions.
 		EnemyAI ai = generator.AddComponent<EnemyAI> ();
 		ai.rank = 100;
 		ai.defaultMinions = new GameObject[0];
@@ -72,14 +73,14 @@ public static partial class Scenes {
 		spawner.enemy1 = BuildEnemyPrefab ("Fighter", laser);
 		spawner.enemy2 = BuildEnemyPrefab ("Squad Leader", laser);
 		spawner.shieldGenerator = generator;
-		spawner.spawnDelayMin = 8;
-		spawner.spawnDelayMax = 12;
+		spawner.spawnDelayMin = 5;
+		spawner.spawnDelayMax = 8;
 		spawner.waves = 2;
 		spawner.spawnDistance = 150;
 		spawner.button = button;
 	}
 
-	// The scenery around the play area (player at the origin, scene clamp 2000):
+	// The scenery around the play area (the origin, scene clamp 2000):
 	// - "Asteroid Field": AsteroidSpawner, 3 x 1 x 3 groups 700 apart far below, 4 shown; rocks
 	//   tumble by RandomRotator or Done_RandomRotator;
 	// - "Travel Lane" from "Lane Start" to "Lane End": "Freighter"s (Mover, 1 s pause) 100-200 apart;

@@ -15,6 +15,103 @@ public class EscortTests {
 		return Enumerable.Range (0, 9).Where (i => GameObject.Find ("Asteroid Group " + i) != null).ToArray ();
 	}
 
+	static GameManager GM { get { return GameManager.instance; } }
+
+	// The Galaxy's first Grey system (not a shop) that a faction attacks, or that none does.
+	static GameManager.Star GreySystem (bool attacked) {
+		return GM.stars.First (s => s.owner == GameManager.Owner.Grey && s.significance != GameManager.Significance.Shop
+			&& GM.GetStarSituation (s) == (attacked ? "bandits1" : "bandits0"));
+	}
+
+	static GameObject Transport { get { return GameObject.Find ("Transport(Clone)"); } }
+
+	[Fact]
+	public void EscortRunsTransportsToTheStationAndBackWhileWavesComeThenVictoryTakesTheSystem () {
+		TestWorld.Start ("Galaxy");
+		TestWorld.Run ("wait 1");
+		GameManager.Star system = GreySystem (false);
+		Random.InitState (1);   // the 30% draw goes to the escort
+		string screen = TestWorld.Run ("call GameManager EnterSystem " + system.designation, "wait 0.2", "screen");
+		Assert.Equal ("Scenario - Escort", Engine.LoadedScene);
+		Assert.Contains ("Message: New Transport Arriving\n", screen);
+		Assert.Contains ("Completion: 0/2\n", screen);
+		TestWorld.Run ("wait 2.7");
+		Assert.Null (Transport);
+		TestWorld.Run ("wait 0.3");
+		Assert.InRange (Transport.transform.position.z, -100, -90);   // at "Escort Safe", flying 30/s
+		TestWorld.Run ("wait 5.2");
+		Assert.True (Vector3.Distance (Transport.transform.position, new Vector3 (0, 30, 50)) < 1);
+		TestWorld.Run ("wait 14.5");
+		Assert.True (Vector3.Distance (Transport.transform.position, new Vector3 (0, 30, 50)) < 1);
+		TestWorld.Run ("wait 1");
+		Assert.InRange (Transport.transform.position.z, 20, 48);   // held 15 s, now flying back
+		TestWorld.Run ("wait 4.7");
+		Assert.Null (Transport);
+		Assert.Contains ("Completion: 1/2\n", TestWorld.Run ("button Back", "screen"));   // the panel hid itself
+
+		screen = TestWorld.Run ("wait 2", "screen");   // 30 s in: the first attack wave
+		Assert.Contains ("Message: Hostiles approaching\n", screen);
+		EnemyAI[] wave = Object.FindObjectsOfType<EnemyAI> ();
+		Assert.Equal (3, wave.Length);
+		Assert.All (wave, ai => Assert.Equal (new Vector3 (0, 0, -50), ai.moveTarget));   // where the player is
+		Assert.Contains ("Message: New Transport Arriving\n", TestWorld.Run ("wait 3", "screen"));   // 5 s after the run
+		screen = TestWorld.Run ("wait 28", "screen");
+		Assert.Contains ("Completion: 2/2\n", screen);
+		Assert.Contains ("Objective Name: Victory\n", screen);
+		Assert.Equal (6, Object.FindObjectsOfType<EnemyAI> ().Length);   // the second wave at 60 s
+
+		TestWorld.Run ("key Tab 2.1", "wait 0.1");
+		Assert.Equal ("Galaxy", Engine.LoadedScene);
+		Assert.Equal (GameManager.Owner.Neutral, system.owner);
+	}
+
+	[Fact]
+	public void ShieldGeneratorSendsWavesAboveItAndOnceShotDownItsButtonTakesTheSystem () {
+		TestWorld.Start ("Galaxy");
+		TestWorld.Run ("wait 1");
+		GameManager.Star system = GreySystem (true);
+		TestWorld.Run ("call GameManager EnterSystem " + system.designation, "wait 0.2");
+		Assert.Equal ("Scenario - Eliminate 2 Bandits", Engine.LoadedScene);
+		GameObject generator;   // frame by frame to its spawn, before the ships turn
+		while ((generator = GameObject.Find ("Shield Generator(Clone)")) == null && Time.time < 10)
+			TestWorld.Run ("wait 0.02");
+		Assert.Equal (new Vector3 (0, 0, 150), generator.transform.position);
+		GameObject[] wave = Object.FindObjectsOfType<EnemyAI> ().Where (ai => ai.name.EndsWith ("(Clone)") && ai.gameObject != generator).Select (ai => ai.gameObject).ToArray ();
+		Assert.Equal (new[] { "Fighter(Clone)", "Fighter(Clone)", "Fighter(Clone)", "Fighter(Clone)", "Squad Leader(Clone)" }, wave.Select (w => w.name).OrderBy (n => n));
+		Assert.Equal (new Vector3 (0, 100, 150), wave.Single (w => w.name.StartsWith ("Squad")).transform.position);
+		Assert.All (wave, w => Assert.InRange (w.transform.position.y, 30, 100));
+		Assert.All (wave, w => Assert.True (Vector3.Angle (w.transform.forward, -w.transform.position) < 0.1f));   // toward the player at the origin
+
+		TestWorld.Run ("wait 4.9");   // the next wave 5-8 s later
+		Assert.Equal (6, Object.FindObjectsOfType<EnemyAI> ().Count (ai => ai.name.EndsWith ("(Clone)")));
+		TestWorld.Run ("wait 3.2");
+		Assert.Equal (11, Object.FindObjectsOfType<EnemyAI> ().Count (ai => ai.name.EndsWith ("(Clone)")));
+		TestWorld.Run ("wait 9");   // past the last wait: it polls the live generator each second
+		Assert.Null (GameObject.Find ("Take System"));
+
+		TestWorld.Run ("button Fire1 3", "wait 0.5");
+		Assert.True (generator == null);
+		Assert.NotNull (GameObject.Find ("Generator Explosion(Clone)"));
+		TestWorld.Run ("wait 3");
+		Assert.Null (GameObject.Find ("Generator Explosion(Clone)"));
+		Assert.Contains ("Take System Text: Take the system", TestWorld.Run ("screen"));
+
+		// The button's click, as "call" would send it if the controller's object had a one-word name.
+		GameObject.FindWithTag ("GameController").SendMessage ("Buttoned");
+		TestWorld.Run ("wait 0.1");
+		Assert.Equal ("Galaxy", Engine.LoadedScene);
+		Assert.Equal (GameManager.Owner.Neutral, system.owner);
+		Assert.Equal (GameManager.Owner.Neutral, system.star.GetComponent<StarController> ().currentOwner);
+	}
+
+	[Fact]
+	public void BackDuringTheOpeningFadeStopsItSoTheObjectivesStayWhenShownAgain () {
+		TestWorld.Start ("Scenario - Escort");
+		Assert.DoesNotContain ("Objective Name", TestWorld.Run ("wait 5", "button Back", "screen"));   // shown 4 s, then fading
+		Assert.Contains ("Objective Name: Escort", TestWorld.Run ("wait 0.1", "button Back", "wait 5", "screen"));
+		Assert.Equal (1, GameObject.Find ("Objective Name").GetComponent<UnityEngine.UI.Text> ().color.a);
+	}
+
 	[Fact]
 	public void AsteroidFieldFillsItsGroupsApartAndShowsTheFourNearestAsThePlayerMoves () {
 		TestWorld.Start ("Scenario - Escort");
