@@ -18,9 +18,10 @@ public static partial class Scenes {
 		Engine.RegisterScene ("Scenario - Eliminate 2", () => BuildEliminate (true,
 			new[] { "Squad Leader", "Fighter", "Fighter" }, new[] { "Wing Leader", "Fighter", "Bomber" },
 			new[] { "Squad Leader", "Fighter", "Fighter" }, new[] { "Wing Leader", "Fighter", "Fighter" }));
-		Engine.RegisterScene ("Scenario - Eliminate 2 Bandits", () => BuildEliminate (true,
+		Engine.RegisterScene ("Scenario - Eliminate 2 Bandits", () => { BuildEliminate (true,
 			new[] { "Wing Leader", "Bomber", "Bomber" }, new[] { "Squad Leader", "Fighter", "Fighter" },
-			new[] { "Wing Leader", "Fighter", "Fighter" }, new[] { "Squad Leader", "Fighter", "Bomber" }));
+			new[] { "Wing Leader", "Fighter", "Fighter" }, new[] { "Squad Leader", "Fighter", "Bomber" });
+			AddShieldGenerator (GameObject.Find ("HUD").transform); AddScenery (); });
 	}
 
 	// Player at the origin facing +z; the groups lie 300 ahead and on, over 200 apart, so no ship
