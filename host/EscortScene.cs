@@ -37,6 +37,12 @@ public static partial class Scenes {
 		controller.objectives = new AbstractObjective[] { escort };
 	}
 
+	// "Scenario - Eliminate 2" (a faction system under attack) gets both.
+	static partial void AddEliminate2Extras () {
+		AddShieldGenerator (GameObject.Find ("HUD").transform);
+		AddScenery ();
+	}
+
 	// EnemySpawner ("Enemy Spawner"): the "Shield Generator" appears 150 ahead after 2.5 s, two waves
 	// (a "Squad Leader" and four "Fighter"s) come 5-8 s apart; once it is destroyed (and the last
 	// wait is over) the button "Take System" under hud (wired to GameController.Buttoned) shows.

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// "Scenario - Escort", the shield generator of "Scenario - Eliminate 2 Bandits" and the scenery
+// "Scenario - Escort", the shield generator of "Scenario - Eliminate 2" and the scenery
 // scripts, as the host builds them, driven by typed commands.
 public class EscortTests {
 
@@ -17,10 +17,9 @@ public class EscortTests {
 
 	static GameManager GM { get { return GameManager.instance; } }
 
-	// The Galaxy's first Grey system (not a shop) that a faction attacks, or that none does.
-	static GameManager.Star GreySystem (bool attacked) {
-		return GM.stars.First (s => s.owner == GameManager.Owner.Grey && s.significance != GameManager.Significance.Shop
-			&& GM.GetStarSituation (s) == (attacked ? "bandits1" : "bandits0"));
+	// The Galaxy's first system (not a shop) in the given situation.
+	static GameManager.Star System (string situation) {
+		return GM.stars.First (s => s.significance != GameManager.Significance.Shop && GM.GetStarSituation (s) == situation);
 	}
 
 	static GameObject Transport { get { return GameObject.Find ("Transport(Clone)"); } }
@@ -29,7 +28,7 @@ public class EscortTests {
 	public void EscortRunsTransportsToTheStationAndBackWhileWavesComeThenVictoryTakesTheSystem () {
 		TestWorld.Start ("Galaxy");
 		TestWorld.Run ("wait 1");
-		GameManager.Star system = GreySystem (false);
+		GameManager.Star system = System ("bandits0");
 		Random.InitState (1);   // the 30% draw goes to the escort
 		string screen = TestWorld.Run ("call GameManager EnterSystem " + system.designation, "wait 0.2", "screen");
 		Assert.Equal ("Scenario - Escort", Engine.LoadedScene);
@@ -69,9 +68,9 @@ public class EscortTests {
 	public void ShieldGeneratorSendsWavesAboveItAndOnceShotDownItsButtonTakesTheSystem () {
 		TestWorld.Start ("Galaxy");
 		TestWorld.Run ("wait 1");
-		GameManager.Star system = GreySystem (true);
+		GameManager.Star system = System ("faction1");
 		TestWorld.Run ("call GameManager EnterSystem " + system.designation, "wait 0.2");
-		Assert.Equal ("Scenario - Eliminate 2 Bandits", Engine.LoadedScene);
+		Assert.Equal ("Scenario - Eliminate 2", Engine.LoadedScene);
 		GameObject generator;   // frame by frame to its spawn, before the ships turn
 		while ((generator = GameObject.Find ("Shield Generator(Clone)")) == null && Time.time < 10)
 			TestWorld.Run ("wait 0.02");
