@@ -19,7 +19,10 @@ namespace UnityEngine {
 
 		public static Vector3 mousePosition { get; private set; }
 
-		public static void SetKey (KeyCode key, bool down) { Set ("key:" + key, down); }
+		public static void SetKey (KeyCode key, bool down) { Set (Key (key), down); }
+
+		// KeyCode.Mouse0.. are the mouse buttons, as in Unity.
+		static string Key (KeyCode key) { return key >= KeyCode.Mouse0 ? "mouse:" + (key - KeyCode.Mouse0) : "key:" + key; }
 		public static void SetButton (string name, bool down) { Set ("button:" + name, down); }
 		public static void SetMouseButton (int button, bool down) { Set ("mouse:" + button, down); }
 		public static void SetAxis (string name, float value) { axes[name] = value; }
@@ -47,9 +50,9 @@ namespace UnityEngine {
 		static bool Down (string name) { return held.Contains (name) && !heldLastFrame.Contains (name); }
 		static bool Up (string name) { return !held.Contains (name) && heldLastFrame.Contains (name); }
 
-		public static bool GetKey (KeyCode key) { return held.Contains ("key:" + key); }
-		public static bool GetKeyDown (KeyCode key) { return Down ("key:" + key); }
-		public static bool GetKeyUp (KeyCode key) { return Up ("key:" + key); }
+		public static bool GetKey (KeyCode key) { return held.Contains (Key (key)); }
+		public static bool GetKeyDown (KeyCode key) { return Down (Key (key)); }
+		public static bool GetKeyUp (KeyCode key) { return Up (Key (key)); }
 		public static bool GetButton (string name) { return held.Contains ("button:" + name); }
 		public static bool GetButtonDown (string name) { return Down ("button:" + name); }
 		public static bool GetButtonUp (string name) { return Up ("button:" + name); }
