@@ -113,7 +113,7 @@ public static partial class Scenes {
 			{ new Vector3 (0, 0, -3), Vector3.forward }, { new Vector3 (0, 0, 3), Vector3.down * 2 }, { new Vector3 (0, 0, 3), Vector3.up * 2 },
 			{ new Vector3 (-2, 0, 0), Vector3.up }, { new Vector3 (-2, 0, 0), Vector3.down }, { new Vector3 (2, 0, 0), Vector3.down }, { new Vector3 (2, 0, 0), Vector3.up },
 			{ new Vector3 (-1, 0, -3), Vector3.down }, { new Vector3 (1, 0, -3), Vector3.down }, { new Vector3 (-1, 0, -3), Vector3.up }, { new Vector3 (1, 0, -3), Vector3.up },
-			{ new Vector3 (-1, 0, 3), Vector3.back * 0.05f }, { new Vector3 (1, 0, 3), Vector3.back * 0.05f },
+			{ new Vector3 (-1, 0, 3), Vector3.back }, { new Vector3 (1, 0, 3), Vector3.back },
 			{ new Vector3 (0, 0, 3), Vector3.left }, { new Vector3 (0, 0, 3), Vector3.right }, { new Vector3 (0, 0, -3), Vector3.left }, { new Vector3 (0, 0, -3), Vector3.right } };
 		forces.thrusters = new ApplyForces.Thruster[layout.GetLength (0)];
 		for (int i = 0; i < forces.thrusters.Length; i++) {

@@ -73,7 +73,7 @@ public class ApplyForces : MonoBehaviour {
   public void ApplyForce(int[] nums, float strength, ForceMode mode=ForceMode.Force){
     foreach(int n in nums){
       Vector3 line = thrusters[n].force.position-thrusters[n].location.position;
-      Vector3 pos = thrusters[n].location.position-target.position;
+      Vector3 pos = thrusters[n].location.position;
 
       target.AddForceAtPosition(line*strength, pos, mode);
 

@@ -96,6 +96,14 @@ public class MissionTests {
 		Assert.Equal (new Vector3 (2000, Player.transform.position.y, -2000), Player.transform.position);
 	}
 
+	[Fact]
+	public void BrakingFarFromTheOriginDoesNotTurnTheShip () {
+		Enter (Owner.Green);
+		Player.transform.position = new Vector3 (1500, 0, 1500);
+		TestWorld.Run ("axis Vertical -1", "wait 0.5", "axis Vertical 0");
+		Assert.True (Player.GetComponent<Rigidbody> ().angularVelocity.magnitude < 0.01f);
+	}
+
 	// Job 3
 	[Fact]
 	public void Fire1AlternatesTheGunsEveryFireRateAndEachShotHeatsSinkOne () {
