@@ -154,7 +154,7 @@ namespace UnityEngine {
 			return c;
 		}
 
-		// Runs a coroutine to its next yield; a nested IEnumerator or Coroutine is waited for.
+		// Runs a coroutine to its next yield; a nested IEnumerator runs in its place until it ends.
 		static void Advance (Coroutine c) {
 			while (c.stack.Count > 0 && !c.done) {
 				IEnumerator top = c.stack.Peek ();
@@ -352,7 +352,12 @@ namespace UnityEngine {
 				|| type.IsDefined (typeof(SerializableAttribute), false) && !type.IsGenericType && !typeof(IEnumerable).IsAssignableFrom (type);
 		}
 
+		// A serialized field is never left null: an empty array, list or string, a new class.
 		static object CloneValue (object value, Type type, Dictionary<object, object> map) {
+			if (value == null && type != null && !typeof(Object).IsAssignableFrom (type))
+				value = type == typeof(string) ? "" : type.IsArray ? Array.CreateInstance (type.GetElementType (), 0)
+					: type.GetConstructor (BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null ? Activator.CreateInstance (type, true)
+					: System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject (type);
 			if (value == null)
 				return null;
 			if (value is Object o)

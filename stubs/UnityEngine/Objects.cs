@@ -168,7 +168,7 @@ namespace UnityEngine {
 		}
 
 		static void Collect<T> (GameObject go, List<T> found, bool includeInactive) {
-			if (!includeInactive && !go.activeSelf)
+			if (!includeInactive && !go.activeInHierarchy)
 				return;
 			found.AddRange (go.GetComponents<T> ());
 			foreach (Transform child in go.transform.children)
@@ -285,7 +285,7 @@ namespace UnityEngine {
 				Debug.Log ("Coroutine '" + methodName + "' couldn't be started!");
 				return null;
 			}
-			return Engine.StartCoroutine (this, (IEnumerator)m.Invoke (this, value == null ? null : new[] { value }), methodName);
+			return Engine.StartCoroutine (this, (IEnumerator)Messages.Call (this, m, value), methodName);
 		}
 
 		public void StopCoroutine (string methodName) {
@@ -333,9 +333,11 @@ namespace UnityEngine {
 			return cache[key] = found;
 		}
 
-		// Calls the method on each script of the object; true when any script has it.
+		// Calls the method on each script of an active object; true when any script has it.
 		internal static bool Send (GameObject go, string name, object value) {
 			bool received = false;
+			if (!go.activeInHierarchy)
+				return false;
 			foreach (Component c in go.components.ToArray ()) {
 				if (!(c is MonoBehaviour mb) || mb.destroyed)
 					continue;

@@ -28,12 +28,13 @@ namespace UnityEngine.UI {
 
 	// Its value stays within minValue..maxValue (0..1 unless set).
 	public class Slider : Selectable {
-		public float minValue, maxValue = 1f;
 		public RectTransform fillRect;
-		float current;
+		float current, min, max = 1f;
 		public float value {
 			get { return current; }
-			set { current = Mathf.Clamp (value, minValue, maxValue); }
+			set { current = Mathf.Clamp (value, min, max); }
 		}
+		public float minValue { get { return min; } set { min = value; this.value = current; } }
+		public float maxValue { get { return max; } set { max = value; this.value = current; } }
 	}
 }
