@@ -104,7 +104,6 @@ namespace UnityEngine {
 			ForEachRunning ("Update");
 			RunCoroutines ();
 			RunInvokes ();
-			ForEachRunning ("LateUpdate");
 			Time.time += FrameTime;
 			frame++;
 			Input.EndFrame ();
@@ -223,10 +222,8 @@ namespace UnityEngine {
 		internal static void RemoveComponent (Component c) {
 			c.destroyed = true;
 			c.gameObject.components.Remove (c);
-			if (c is MonoBehaviour mb) {
+			if (c is MonoBehaviour mb)
 				behaviours.Remove (mb);
-				Call (mb, "OnDestroy");
-			}
 		}
 
 		internal static void DestroyNow (GameObject go) {
@@ -246,27 +243,18 @@ namespace UnityEngine {
 	public static class Time {
 		public static float time { get; internal set; }
 		public static float deltaTime { get { return Engine.FrameTime; } }
-		public static float fixedDeltaTime { get { return Engine.FrameTime; } }
 	}
 
 	public static class Application {
 
-		public static string loadedLevelName { get { return Engine.LoadedScene; } }
-
 		// Takes effect at the end of the frame, as in Unity.
 		public static void LoadLevel (string name) { Engine.pendingScene = name; }
-
-		public static void Quit () { Debug.Log ("Application.Quit"); }
 	}
 
 	public static class Debug {
 		public static void Log (object message) { Console.WriteLine (message); }
-		public static void LogWarning (object message) { Console.WriteLine (message); }
-		public static void LogError (object message) { Console.WriteLine (message); }
-		public static void DrawRay (Vector3 start, Vector3 dir) { }
 		public static void DrawRay (Vector3 start, Vector3 dir, Color color) { }
 		public static void DrawLine (Vector3 start, Vector3 end) { }
-		public static void DrawLine (Vector3 start, Vector3 end, Color color) { }
 	}
 
 	public static class Screen {
@@ -282,7 +270,7 @@ namespace UnityEngine {
 	// public and [SerializeField] fields are copied; references inside the clone point at the clone.
 	internal static class Cloner {
 
-		internal static T Clone<T> (T original, Vector3? position, Quaternion? rotation, Transform parent) where T : Object {
+		internal static T Clone<T> (T original, Vector3? position, Quaternion? rotation) where T : Object {
 			GameObject source = original is Component oc ? oc.gameObject : original as GameObject;
 			if (source == null)
 				return (T)CloneAsset (original);
@@ -292,12 +280,8 @@ namespace UnityEngine {
 			foreach (KeyValuePair<object, object> pair in map.ToArray ())
 				if (pair.Key is Component from)
 					CopyFields (from, (Component)pair.Value, map);
-			if (parent != null)
-				clone.transform.SetParent (parent, false);
-			if (position.HasValue || parent == null)
-				clone.transform.position = position ?? source.transform.position;
-			if (rotation.HasValue || parent == null)
-				clone.transform.rotation = rotation ?? source.transform.rotation;
+			clone.transform.position = position ?? source.transform.position;
+			clone.transform.rotation = rotation ?? source.transform.rotation;
 			if (!Engine.building)
 				Engine.AwakePending ();
 			return (T)map[original];

@@ -6,10 +6,9 @@ using System.Collections.Generic;
 namespace UnityEngine {
 
 	public enum KeyCode {
-		None, Backspace, Tab, Return, Escape, Space, Delete, UpArrow, DownArrow, RightArrow, LeftArrow,
+		Tab, Return, Escape, Space, UpArrow, DownArrow, RightArrow, LeftArrow,
 		A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-		Alpha0, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-		LeftShift, RightShift, LeftControl, RightControl, LeftAlt, RightAlt, Mouse0, Mouse1, Mouse2
+		LeftShift, Mouse0, Mouse1, Mouse2
 	}
 
 	public static class Input {
@@ -56,7 +55,6 @@ namespace UnityEngine {
 		public static bool GetButton (string name) { return held.Contains ("button:" + name); }
 		public static bool GetButtonDown (string name) { return Down ("button:" + name); }
 		public static bool GetButtonUp (string name) { return Up ("button:" + name); }
-		public static bool GetMouseButton (int button) { return held.Contains ("mouse:" + button); }
 		public static bool GetMouseButtonDown (int button) { return Down ("mouse:" + button); }
 		public static bool GetMouseButtonUp (int button) { return Up ("mouse:" + button); }
 
@@ -65,7 +63,5 @@ namespace UnityEngine {
 				return value;
 			return GetButton (name) ? 1f : 0f;
 		}
-
-		public static float GetAxisRaw (string name) { return GetAxis (name); }
 	}
 }

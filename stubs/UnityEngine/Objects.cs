@@ -10,12 +10,9 @@ namespace UnityEngine {
 
 	[AttributeUsage (AttributeTargets.Field)] public class HideInInspector : Attribute { }
 	[AttributeUsage (AttributeTargets.Field)] public class SerializeField : Attribute { }
-	[AttributeUsage (AttributeTargets.Field)] public class RangeAttribute : Attribute { public RangeAttribute (float min, float max) { } }
 	[AttributeUsage (AttributeTargets.Class)] public class AddComponentMenu : Attribute { public AddComponentMenu (string menuName) { } }
-	[AttributeUsage (AttributeTargets.Class, AllowMultiple = true)] public class RequireComponent : Attribute { public RequireComponent (Type type) { } }
 
 	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
-	public enum Space { World, Self }
 
 	public class Object {
 
@@ -43,15 +40,11 @@ namespace UnityEngine {
 		public override string ToString () { return name + " (" + GetType ().Name + ")"; }
 
 		public static T Instantiate<T> (T original) where T : Object {
-			return Cloner.Clone (original, null, null, null);
+			return Cloner.Clone (original, null, null);
 		}
 
 		public static T Instantiate<T> (T original, Vector3 position, Quaternion rotation) where T : Object {
-			return Cloner.Clone (original, position, rotation, null);
-		}
-
-		public static T Instantiate<T> (T original, Transform parent) where T : Object {
-			return Cloner.Clone (original, null, null, parent);
+			return Cloner.Clone (original, position, rotation);
 		}
 
 		public static void Destroy (Object obj) { Destroy (obj, 0f); }
@@ -76,16 +69,14 @@ namespace UnityEngine {
 
 		public static T FindObjectOfType<T> () where T : Object { return FindObjectsOfType<T> ().FirstOrDefault (); }
 
-		public static T[] FindObjectsOfType<T> () where T : Object { return FindObjectsOfType (typeof(T)).Cast<T> ().ToArray (); }
-
-		public static Object[] FindObjectsOfType (Type type) {
-			List<Object> found = new List<Object> ();
+		public static T[] FindObjectsOfType<T> () where T : Object {
+			List<T> found = new List<T> ();
 			foreach (GameObject go in Engine.objects.ToArray ()) {
 				if (!go.InScene || !go.activeInHierarchy)
 					continue;
-				if (type.IsInstanceOfType (go))
-					found.Add (go);
-				found.AddRange (go.components.Where (type.IsInstanceOfType));
+				if (go is T t)
+					found.Add (t);
+				found.AddRange (go.components.OfType<T> ());
 			}
 			return found.ToArray ();
 		}
@@ -128,8 +119,6 @@ namespace UnityEngine {
 		}
 
 		internal void SetActiveQuiet (bool value) { active = value; }
-
-		public bool CompareTag (string t) { return tag == t; }
 
 		public T AddComponent<T> () where T : Component { return (T)AddComponent (typeof(T)); }
 
@@ -191,8 +180,6 @@ namespace UnityEngine {
 				Debug.Log ("SendMessage " + methodName + " has no receiver!");
 		}
 
-		public void SendMessage (string methodName, SendMessageOptions options) { SendMessage (methodName, null, options); }
-
 		public void SendMessageUpwards (string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) {
 			bool received = false;
 			for (Transform t = transform; t != null; t = t.parent)
@@ -200,8 +187,6 @@ namespace UnityEngine {
 			if (!received && options == SendMessageOptions.RequireReceiver)
 				Debug.Log ("SendMessage " + methodName + " has no receiver!");
 		}
-
-		public void SendMessageUpwards (string methodName, SendMessageOptions options) { SendMessageUpwards (methodName, null, options); }
 
 		public static GameObject Find (string name) {
 			return Engine.objects.FirstOrDefault (g => g.InScene && g.activeInHierarchy && g.name == name);
@@ -229,17 +214,12 @@ namespace UnityEngine {
 		public override string name { get { return owner.name; } set { owner.name = value; } }
 		public string tag { get { return owner.tag; } set { owner.tag = value; } }
 
-		public bool CompareTag (string t) { return owner.tag == t; }
 		public T GetComponent<T> () { return owner.GetComponent<T> (); }
-		public Component GetComponent (Type type) { return owner.GetComponent (type); }
-		public T[] GetComponents<T> () { return owner.GetComponents<T> (); }
 		public T GetComponentInChildren<T> (bool includeInactive = false) { return owner.GetComponentInChildren<T> (includeInactive); }
 		public T[] GetComponentsInChildren<T> (bool includeInactive = false) { return owner.GetComponentsInChildren<T> (includeInactive); }
 		public T GetComponentInParent<T> () { return owner.GetComponentInParent<T> (); }
 		public void SendMessage (string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { owner.SendMessage (methodName, value, options); }
-		public void SendMessage (string methodName, SendMessageOptions options) { owner.SendMessage (methodName, null, options); }
 		public void SendMessageUpwards (string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { owner.SendMessageUpwards (methodName, value, options); }
-		public void SendMessageUpwards (string methodName, SendMessageOptions options) { owner.SendMessageUpwards (methodName, null, options); }
 	}
 
 	public class Behaviour : Component {
@@ -249,14 +229,12 @@ namespace UnityEngine {
 		public bool isActiveAndEnabled { get { return enabled && !destroyed && gameObject.activeInHierarchy; } }
 	}
 
-	public class YieldInstruction { }
-
-	public class WaitForSeconds : YieldInstruction {
+	public class WaitForSeconds {
 		internal readonly float seconds;
 		public WaitForSeconds (float seconds) { this.seconds = seconds; }
 	}
 
-	public sealed class Coroutine : YieldInstruction {
+	public sealed class Coroutine {
 		internal readonly MonoBehaviour owner;
 		internal readonly string methodName;
 		internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator> ();
@@ -294,26 +272,7 @@ namespace UnityEngine {
 					c.done = true;
 		}
 
-		public void StopCoroutine (Coroutine routine) {
-			if (routine != null)
-				routine.done = true;
-		}
-
-		public void StopAllCoroutines () {
-			foreach (Coroutine c in Engine.coroutines)
-				if (c.owner == this)
-					c.done = true;
-		}
-
-		public void Invoke (string methodName, float time) { Engine.invokes.Add (new Engine.Invocation (this, methodName, Time.time + time, -1)); }
-
 		public void InvokeRepeating (string methodName, float time, float repeatRate) { Engine.invokes.Add (new Engine.Invocation (this, methodName, Time.time + time, repeatRate)); }
-
-		public void CancelInvoke () { Engine.invokes.RemoveAll (i => i.owner == this); }
-
-		public void CancelInvoke (string methodName) { Engine.invokes.RemoveAll (i => i.owner == this && i.methodName == methodName); }
-
-		public bool IsInvoking (string methodName) { return Engine.invokes.Any (i => i.owner == this && i.methodName == methodName); }
 	}
 
 	// Calls script methods by name, as Unity's messages do: private ones too, found up the class chain.

@@ -7,12 +7,11 @@ using System.Linq;
 
 namespace UnityEngine {
 
-	public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
+	public enum ForceMode { Force }
 
 	public struct Bounds {
 		public Vector3 center, extents;
 		public Bounds (Vector3 center, Vector3 size) { this.center = center; extents = size * 0.5f; }
-		public Vector3 size { get { return extents * 2f; } }
 		public Vector3 min { get { return center - extents; } }
 		public Vector3 max { get { return center + extents; } }
 
@@ -56,31 +55,14 @@ namespace UnityEngine {
 		public bool isKinematic, freezeRotation, useGravity = true;
 		[NonSerialized] Vector3 force, torque;
 
-		public Vector3 position { get { return transform.position; } set { transform.position = value; } }
-		public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
+		public Quaternion rotation { get { return transform.rotation; } }
 
-		public void AddForce (Vector3 f, ForceMode mode = ForceMode.Force) {
-			switch (mode) {
-			case ForceMode.Force: force += f; break;
-			case ForceMode.Acceleration: force += f * mass; break;
-			case ForceMode.Impulse: velocity += f / mass; break;
-			case ForceMode.VelocityChange: velocity += f; break;
-			}
-		}
-
-		public void AddRelativeForce (Vector3 f, ForceMode mode = ForceMode.Force) { AddForce (transform.TransformDirection (f), mode); }
-
-		public void AddTorque (Vector3 t, ForceMode mode = ForceMode.Force) {
-			if (mode == ForceMode.Force || mode == ForceMode.Acceleration)
-				torque += t;
-			else
-				angularVelocity += t / (mode == ForceMode.Impulse ? mass : 1f);
-		}
+		public void AddForce (Vector3 f, ForceMode mode = ForceMode.Force) { force += f; }
 
 		// A force off the centre also turns the body (unit inertia per unit mass).
 		public void AddForceAtPosition (Vector3 f, Vector3 position, ForceMode mode = ForceMode.Force) {
-			AddForce (f, mode);
-			AddTorque (Vector3.Cross (position - transform.position, f), mode);
+			force += f;
+			torque += Vector3.Cross (position - transform.position, f);
 		}
 
 		// Pushes away from the explosion, weaker with distance, nothing beyond the radius.
@@ -142,38 +124,15 @@ namespace UnityEngine {
 		}
 	}
 
-	public class SphereCollider : Collider {
-
-		public Vector3 center;
-		public float radius = 0.5f;
-
-		public override Bounds bounds {
-			get {
-				Vector3 s = transform.lossyScale;
-				float r = radius * Math.Max (Math.Abs (s.x), Math.Max (Math.Abs (s.y), Math.Abs (s.z)));
-				return new Bounds (transform.TransformPoint (center), Vector3.one * 2 * r);
-			}
-		}
-	}
-
-	public class Collision {
-		public Collider collider { get; internal set; }
-		public GameObject gameObject { get { return collider.gameObject; } }
-		public Transform transform { get { return collider.transform; } }
-		public Rigidbody rigidbody { get { return collider.attachedRigidbody; } }
-		public Vector3 relativeVelocity { get; internal set; }
-	}
+	public class Collision { }
 
 	public struct RaycastHit {
-		public Vector3 point, normal;
 		public float distance;
 		public Collider collider { get; internal set; }
 		public Transform transform { get { return collider == null ? null : collider.transform; } }
-		public Rigidbody rigidbody { get { return collider == null ? null : collider.attachedRigidbody; } }
 	}
 
 	public struct RaycastHit2D {
-		public Vector2 point;
 		public float distance;
 		public Collider collider { get; internal set; }
 		public Transform transform { get { return collider == null ? null : collider.transform; } }
@@ -269,20 +228,15 @@ namespace UnityEngine {
 
 		static void Notify (Collider a, Collider b, Dictionary<Collider, Rigidbody> bodies, string phase) {
 			bool trigger = a.isTrigger || b.isTrigger;
-			Send (a, b, bodies.GetValueOrDefault (a), bodies.GetValueOrDefault (b), trigger, phase);
-			Send (b, a, bodies.GetValueOrDefault (b), bodies.GetValueOrDefault (a), trigger, phase);
+			Send (a, b, bodies.GetValueOrDefault (a), trigger, phase);
+			Send (b, a, bodies.GetValueOrDefault (b), trigger, phase);
 		}
 
 		// The message goes to the collider's object and to its body's object, when that is another.
-		static void Send (Collider self, Collider other, Rigidbody body, Rigidbody otherBody, bool trigger, string phase) {
+		static void Send (Collider self, Collider other, Rigidbody body, bool trigger, string phase) {
 			if (self.destroyed || other.destroyed)
 				return;
-			object arg = other;
-			if (!trigger)
-				arg = new Collision {
-					collider = other,
-					relativeVelocity = (otherBody != null ? otherBody.velocity : Vector3.zero) - (body != null ? body.velocity : Vector3.zero)
-				};
+			object arg = trigger ? other : new Collision ();
 			string message = (trigger ? "OnTrigger" : "OnCollision") + phase;
 			Messages.Send (self.gameObject, message, arg);
 			if (body != null && body.gameObject != self.gameObject)
@@ -290,20 +244,8 @@ namespace UnityEngine {
 		}
 
 		public static bool Raycast (Ray ray, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers) {
-			return Raycast (ray.origin, ray.direction, out hitInfo, maxDistance, layerMask);
-		}
-
-		public static bool Raycast (Ray ray, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers) {
-			return Raycast (ray.origin, ray.direction, out RaycastHit hit, maxDistance, layerMask);
-		}
-
-		public static bool Raycast (Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers) {
-			return Raycast (origin, direction, out RaycastHit hit, maxDistance, layerMask);
-		}
-
-		public static bool Raycast (Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers) {
 			hitInfo = new RaycastHit ();
-			Vector3 dir = direction.normalized;
+			Vector3 origin = ray.origin, dir = ray.direction.normalized;
 			bool found = false;
 			foreach (Collider c in Colliders ()) {
 				// As in Unity, a collider the ray starts inside is not hit.
@@ -311,7 +253,7 @@ namespace UnityEngine {
 					continue;
 				if (c.bounds.IntersectRay (origin, dir, out float d) && d <= maxDistance && (!found || d < hitInfo.distance)) {
 					found = true;
-					hitInfo = new RaycastHit { collider = c, distance = d, point = origin + dir * d, normal = -dir };
+					hitInfo = new RaycastHit { collider = c, distance = d };
 				}
 			}
 			return found;
@@ -335,7 +277,7 @@ namespace UnityEngine {
 						b.center = new Vector3 (b.center.x, b.center.y, 0);
 						if (b.IntersectRay (o, dir, out float d) && d <= distance && (!found || d < best.distance)) {
 							found = true;
-							best = new RaycastHit2D { collider = col, distance = d, point = new Vector2 (o.x + dir.x * d, o.y + dir.y * d) };
+							best = new RaycastHit2D { collider = col, distance = d };
 						}
 					}
 			return best;

@@ -9,23 +9,14 @@ namespace UnityEngine {
 
 	public class Texture : Object { }
 
-	public class Texture2D : Texture { }
-
-	public class Material : Object {
-		public Color color = Color.white;
-		public Texture mainTexture;
-	}
+	public class Material : Object { }
 
 	public class Renderer : Component {
 		public bool enabled = true;
-		public Material material = new Material ();
 	}
 
 	public class LineRenderer : Renderer {
-		public Color startColor = Color.white, endColor = Color.white;
-		public float startWidth = 1f, endWidth = 1f;
 		public Vector3[] positions = new Vector3[2];
-		public int positionCount { get { return positions.Length; } set { Array.Resize (ref positions, value); } }
 		public void SetPosition (int index, Vector3 position) { positions[index] = position; }
 		public Vector3 GetPosition (int index) { return positions[index]; }
 	}
@@ -34,56 +25,36 @@ namespace UnityEngine {
 		public Material material;
 	}
 
-	public class Light : Behaviour {
-		public Color color = Color.white;
-		public float intensity = 1f;
-	}
-
 	public class AudioListener : Behaviour { }
 
-	public class AudioClip : Object { }
-
 	public class AudioSource : Behaviour {
-		public AudioClip clip;
-		public float volume = 1f, pitch = 1f;
-		public bool loop, playOnAwake = true;
 		public bool isPlaying { get; private set; }
 		public void Play () { isPlaying = true; }
 		public void Stop () { isPlaying = false; }
-		public void Pause () { isPlaying = false; }
-		public void PlayOneShot (AudioClip c) { isPlaying = true; }
 	}
 
 	public class ParticleSystem : Component {
-		public float startLifetime = 5f, startSize = 1f, startRotation, startSpeed = 5f;
+		public float startLifetime = 5f, startSize = 1f, startRotation;
 		public Color startColor = Color.white;
-		public bool isPlaying { get; private set; }
-		public void Play () { isPlaying = true; }
-		public void Stop () { isPlaying = false; }
 	}
 
-	// Keeps its parameters, its triggers until reset, and the state last played.
+	// Keeps its parameters, its triggers and the state last played.
 	public class Animator : Behaviour {
 		readonly Dictionary<string, bool> bools = new Dictionary<string, bool> ();
 		readonly Dictionary<string, int> ints = new Dictionary<string, int> ();
 		readonly HashSet<string> triggers = new HashSet<string> ();
-		public float speed = 1f;
 		public string playing { get; private set; }
 		public void SetBool (string name, bool value) { bools[name] = value; }
 		public bool GetBool (string name) { return bools.TryGetValue (name, out bool v) && v; }
 		public void SetInteger (string name, int value) { ints[name] = value; }
 		public int GetInteger (string name) { return ints.TryGetValue (name, out int v) ? v : 0; }
 		public void SetTrigger (string name) { triggers.Add (name); }
-		public void ResetTrigger (string name) { triggers.Remove (name); }
-		public bool GetTrigger (string name) { return triggers.Contains (name); }
 		public void Play (string stateName) { playing = stateName; }
-		public void Play (string stateName, int layer) { playing = stateName; }
-		public void Play (string stateName, int layer, float normalizedTime) { playing = stateName; }
 	}
 
 	public class Camera : Behaviour {
 
-		public float fieldOfView = 60f, nearClipPlane = 0.3f, farClipPlane = 1000f, depth;
+		public float fieldOfView = 60f;
 		public Rect rect = new Rect (0, 0, 1, 1);
 
 		public static Camera current { get; internal set; }

@@ -73,8 +73,6 @@ namespace UnityEngine {
 
 		List<Transform> Siblings { get { return parentTransform != null ? parentTransform.children : null; } }
 
-		public int GetSiblingIndex () { return Siblings == null ? 0 : Siblings.IndexOf (this); }
-
 		public void SetSiblingIndex (int index) {
 			if (Siblings == null)
 				return;
@@ -84,8 +82,6 @@ namespace UnityEngine {
 		}
 
 		public void SetAsLastSibling () { SetSiblingIndex (int.MaxValue); }
-
-		public void SetAsFirstSibling () { SetSiblingIndex (0); }
 
 		public Vector3 lossyScale {
 			get { return parentTransform == null ? localScale : Vector3.Scale (parentTransform.lossyScale, localScale); }
@@ -101,30 +97,18 @@ namespace UnityEngine {
 			set { localRotation = parentTransform == null ? value : Quaternion.Inverse (parentTransform.rotation) * value; }
 		}
 
-		public Vector3 eulerAngles {
-			get { return rotation.eulerAngles; }
-			set { rotation = Quaternion.Euler (value); }
-		}
+		public Vector3 eulerAngles { get { return rotation.eulerAngles; } }
 
 		public Vector3 localEulerAngles {
 			get { return localRotation.eulerAngles; }
 			set { localRotation = Quaternion.Euler (value); }
 		}
 
-		public Vector3 forward {
-			get { return rotation * Vector3.forward; }
-			set { rotation = Quaternion.LookRotation (value); }
-		}
+		public Vector3 forward { get { return rotation * Vector3.forward; } }
 
-		public Vector3 up {
-			get { return rotation * Vector3.up; }
-			set { rotation = Quaternion.FromToRotation (Vector3.up, value); }
-		}
+		public Vector3 up { get { return rotation * Vector3.up; } }
 
-		public Vector3 right {
-			get { return rotation * Vector3.right; }
-			set { rotation = Quaternion.FromToRotation (Vector3.right, value); }
-		}
+		public Vector3 right { get { return rotation * Vector3.right; } }
 
 		public Vector3 TransformPoint (Vector3 point) { return position + rotation * Vector3.Scale (lossyScale, point); }
 
@@ -134,29 +118,7 @@ namespace UnityEngine {
 			return new Vector3 (Div (local.x, s.x), Div (local.y, s.y), Div (local.z, s.z));
 		}
 
-		public Vector3 TransformDirection (Vector3 direction) { return rotation * direction; }
-
-		public Vector3 InverseTransformDirection (Vector3 direction) { return Quaternion.Inverse (rotation) * direction; }
-
-		public void Rotate (Vector3 eulerAngles, Space relativeTo = Space.Self) {
-			if (relativeTo == Space.Self)
-				localRotation = localRotation * Quaternion.Euler (eulerAngles);
-			else
-				rotation = Quaternion.Euler (eulerAngles) * rotation;
-		}
-
-		public void Rotate (float x, float y, float z, Space relativeTo = Space.Self) { Rotate (new Vector3 (x, y, z), relativeTo); }
-
-		public void Translate (Vector3 translation, Space relativeTo = Space.Self) {
-			position += relativeTo == Space.Self ? TransformDirection (translation) : translation;
-		}
-
-		public void LookAt (Transform target) { LookAt (target.position); }
-
-		public void LookAt (Vector3 worldPosition) {
-			if (worldPosition != position)
-				rotation = Quaternion.LookRotation (worldPosition - position);
-		}
+		public void Rotate (float x, float y, float z) { localRotation = localRotation * Quaternion.Euler (x, y, z); }
 	}
 
 	// A UI object's transform: its anchored position is its local position in the plane, its rect
@@ -165,8 +127,6 @@ namespace UnityEngine {
 
 		public Vector2 sizeDelta = new Vector2 (100, 100);
 		public Vector2 pivot = new Vector2 (0.5f, 0.5f);
-		public Vector2 anchorMin = new Vector2 (0.5f, 0.5f);
-		public Vector2 anchorMax = new Vector2 (0.5f, 0.5f);
 
 		public Vector2 anchoredPosition {
 			get { return new Vector2 (localPosition.x, localPosition.y); }

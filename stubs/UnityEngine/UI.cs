@@ -11,9 +11,7 @@ namespace UnityEngine.UI {
 		public int fontSize = 14;
 	}
 
-	public class Image : Graphic {
-		public float fillAmount = 1f;
-	}
+	public class Image : Graphic { }
 
 	public class RawImage : Graphic {
 		public Texture texture;
@@ -26,15 +24,14 @@ namespace UnityEngine.UI {
 
 	public class Button : Selectable { }
 
-	// Its value stays within minValue..maxValue (0..1 unless set).
+	// Its value stays within 0..maxValue (1 unless set).
 	public class Slider : Selectable {
 		public RectTransform fillRect;
-		float current, min, max = 1f;
+		float current, max = 1f;
 		public float value {
 			get { return current; }
-			set { current = Mathf.Clamp (value, min, max); }
+			set { current = Mathf.Clamp (value, 0f, max); }
 		}
-		public float minValue { get { return min; } set { min = value; this.value = current; } }
 		public float maxValue { get { return max; } set { max = value; this.value = current; } }
 	}
 }
