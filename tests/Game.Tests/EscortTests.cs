@@ -95,9 +95,7 @@ public class EscortTests {
 		Assert.Null (GameObject.Find ("Generator Explosion(Clone)"));
 		Assert.Contains ("Take System Text: Take the system", TestWorld.Run ("screen"));
 
-		// The button's click, as "call" would send it if the controller's object had a one-word name.
-		GameObject.FindWithTag ("GameController").SendMessage ("Buttoned");
-		TestWorld.Run ("wait 0.1");
+		TestWorld.Run ("call Game Controller Buttoned", "wait 0.1");
 		Assert.Equal ("Galaxy", Engine.LoadedScene);
 		Assert.Equal (GameManager.Owner.Neutral, system.owner);
 		Assert.Equal (GameManager.Owner.Neutral, system.star.GetComponent<StarController> ().currentOwner);

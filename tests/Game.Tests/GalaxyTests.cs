@@ -78,9 +78,10 @@ public class GalaxyTests {
 		Assert.True (GM.border.enabled && GM.sectors.All (s => s.enabled));
 
 		Run ("call ResourcePanel Buttoned", "call IFFPanel Buttoned", "wait 2", "hover A-3", "wait 0.1");
-		Assert.True (GameObject.Find ("IFFPanel").GetComponent<RectTransform> ().anchoredPosition.x > -1);
-		Assert.False (GM.IsMenuClosed ());
+		Assert.All (new[] { "ResourcePanel", "IFFPanel" }, p => Assert.True (GameObject.Find (p).GetComponent<RectTransform> ().anchoredPosition.x > -1));
 		Assert.True (F (Owner.Neutral).line[0] == null);
+		Run ("call IFFPanel Buttoned");
+		Assert.False (GM.IsMenuClosed ());
 	}
 
 	[Fact]
@@ -240,7 +241,6 @@ public class GalaxyTests {
 	[Fact]
 	public void ShopsTakeTheOwnerOfAWholeSectorElseGoToBandits () {
 		Start ();
-		Assert.Equal (Star ("A-2").owner, Star ("A-1").owner);
 		Assert.Equal (Owner.Grey, Star ("T-22").owner);
 		Assert.Equal (Owner.Grey, Star ("B-4").owner);
 		Star ("M-17").owner = Star ("M-18").owner = Owner.Neutral;

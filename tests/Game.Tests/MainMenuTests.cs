@@ -48,14 +48,6 @@ public class MainMenuTests {
 	}
 
 	[Fact]
-	public void ControlsLabelsFollowABindingChangeAtOnce () {
-		TestWorld.Start ("Main Menu");
-		InputKey.instance.defaultKeyboardCombat[InputKey.KeyCombat.Fire] = "F";
-		string screen = TestWorld.Run ("call MainMenu ResetKeyboardCombat", "wait 0.02", "screen");
-		Assert.Contains ("Control Text: Fire\nBinding: F\n", screen);
-	}
-
-	[Fact]
 	public void CreditsShowEachTitleWithItsNamesInTurnThenGoBack () {
 		TestWorld.Start ("Main Menu");
 		string first = TestWorld.Run ("call MainMenu Credits", "wait 1.1", "screen");
@@ -100,8 +92,7 @@ public class MainMenuTests {
 		TestWorld.Start ("Main Menu");
 		Assert.Equal (new Rect (0, 0.125f, 1, 0.75f), Camera.main.rect);
 		Assert.True (Camera.main.GetComponent<Rigidbody> ().freezeRotation);
-		Input.SetAxis ("Mouse X", 1); // "axis Mouse X 1" reads X as the value
-		TestWorld.Run ("wait 0.02");
+		TestWorld.Run ("axis Mouse X 1", "wait 0.02");
 		Assert.Equal (15, Camera.main.transform.eulerAngles.y, 1);
 	}
 

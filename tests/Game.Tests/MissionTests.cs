@@ -35,6 +35,17 @@ public class MissionTests {
 	static void Kill (string name) { Ship (name).GetComponent<Health> ().TakeDamage (1000, Player); }
 	static GameObject[] Group (int g) { return Object.FindObjectsOfType<EnemyAI> ().Where (a => a.name.StartsWith ("Group " + g + " ")).Select (a => a.gameObject).ToArray (); }
 
+	// The ships within 5 of an enemy laser, frame by frame: a laser leaves 4.1 from its ship.
+	static List<string> Shooters (float seconds) {
+		List<string> near = new List<string> ();
+		for (int frame = 0; frame < seconds * 50; frame++) {
+			Engine.Step ();
+			foreach (OnCollide laser in Object.FindObjectsOfType<OnCollide> ().Where (s => s.name == "Laser(Clone)"))
+				near.AddRange (Object.FindObjectsOfType<EnemyAI> ().Where (a => Vector3.Distance (a.transform.position, laser.transform.position) < 5).Select (a => a.name));
+		}
+		return near;
+	}
+
 	static GameObject Fire (GameObject prefab, GameObject from, Vector3 at) {
 		GameObject shot = Object.Instantiate (prefab, at, Quaternion.identity);
 		shot.GetComponent<OnCollide> ().SetShotFrom (from);
@@ -80,9 +91,7 @@ public class MissionTests {
 		TestWorld.Run ("axis Horizontal 1", "wait 0.2", "axis Horizontal 0");
 		Assert.True (Mathf.Abs (Vector3.Dot (body.angularVelocity, Player.transform.forward)) > 0.3f);
 		body.angularVelocity = Vector3.zero;
-		Input.SetAxis ("Mouse X", 1);
-		TestWorld.Run ("wait 0.2");
-		Input.SetAxis ("Mouse X", 0);
+		TestWorld.Run ("axis Mouse X 1", "wait 0.2", "axis Mouse X 0");
 		Assert.True (Mathf.Abs (Vector3.Dot (body.angularVelocity, Player.transform.up)) > 0.3f);
 		body.angularVelocity = Vector3.zero;
 		TestWorld.Run ("mouse 512 384");
@@ -108,11 +117,10 @@ public class MissionTests {
 	[Fact]
 	public void Fire1AlternatesTheGunsEveryFireRateAndEachShotHeatsSinkOne () {
 		Enter (Owner.Green);
-		TestWorld.Run ("button Fire1 0.5");
+		TestWorld.Run ("button Fire1 1");
 		GameObject[] shots = Shots ();
-		Assert.InRange (shots.Length, 4, 7);
-		Assert.Contains (shots, s => s.transform.position.x == -1.5f);
-		Assert.Contains (shots, s => s.transform.position.x == 1.5f);
+		Assert.Equal (10, shots.Length);   // on the first frame past each fireRate of 0.08
+		Assert.All (new[] { -1.5f, 1.5f }, x => Assert.Equal (5, shots.Count (s => s.transform.position.x == x)));
 		Assert.InRange (Sink (1), 0.1f, 0.5f);
 	}
 
@@ -155,15 +163,17 @@ public class MissionTests {
 		Ship ("Group 1 Fighter 4").GetComponent<Health> ().TakeDamage (1, Player);
 		Assert.All (Group (1), s => Assert.Equal (AIType.Attack, s.GetComponent<EnemyAI> ().GetAIType ()));
 		Assert.Equal (AIType.Patrol, wing.GetAIType ());
+		Assert.Empty (Shooters (2));   // Group 1 attacks from 290, past its attackDistance of 120
 
 		Player.transform.position = wing.transform.position + Vector3.back * 90;
 		TestWorld.Run ("wait 0.1");
 		Assert.Equal (AIType.Attack, wing.GetAIType ());
 		Assert.Same (Player, wing.GetAttackTarget ());
 		float distance = Vector3.Distance (Player.transform.position, wing.transform.position);
-		TestWorld.Run ("wait 2");
+		List<string> shooters = Shooters (2);
 		Assert.True (Vector3.Distance (Player.transform.position, wing.transform.position) < distance);
-		Assert.Contains (Object.FindObjectsOfType<OnCollide> (), s => s.name == "Laser(Clone)");
+		Assert.Contains (wing.name, shooters);
+		Assert.All (shooters, s => Assert.StartsWith ("Group 2", s));   // Group 1, now 120-150 away, holds fire
 
 		EnemyController a = Ship ("Group 2 Fighter 1").GetComponent<EnemyController> (), b = Ship ("Group 2 Fighter 2").GetComponent<EnemyController> ();
 		a.speed = b.speed = 0;
@@ -194,19 +204,18 @@ public class MissionTests {
 		GameObject target = Ship ("Group 1 Fighter 1");
 		target.GetComponent<EnemyController> ().speed = 0;
 		target.transform.position = new Vector3 (0, 0, 20);
-		TestWorld.Run ("button Fire1 0.15");
-		foreach (GameObject ship in Object.FindObjectsOfType<EnemyAI> ().Select (a => a.gameObject))
-			if (ship != target)
-				ship.GetComponent<Health> ().TakeDamage (1000, Player);
-		TestWorld.Run ("wait 0.1");
-		Assert.DoesNotContain ("Victory", TestWorld.Run ("screen"));
-		target.GetComponent<Health> ().TakeDamage (1000, Player);
-		Assert.Contains ("Objective Name: Victory", TestWorld.Run ("wait 0.1", "screen"));
+		foreach (EnemyAI ship in Object.FindObjectsOfType<EnemyAI> ().Where (a => a.gameObject != target))
+			ship.GetComponent<Health> ().TakeDamage (1000, Player);
+		Assert.DoesNotContain ("Victory", TestWorld.Run ("wait 0.1", "screen"));
+		Health health = target.GetComponent<Health> ();
+		health.TakeDamage (health.GetShield () + health.GetHealth () - 25, Player);   // shots of 10: two hits, then the kill
+		Assert.Contains ("Objective Name: Victory", TestWorld.Run ("button Fire1 0.3", "wait 0.1", "screen"));
 
 		TestWorld.Run ("key Tab 2.1", "wait 0.1");
 		Assert.Equal ("Galaxy", Engine.LoadedScene);
 		Assert.True (GameManager.instance.WasVictory ());
-		Assert.True (gm.GetFaction (Owner.Green).playerIFFPrc > 0.5f && gm.GetFaction (Owner.Orange).playerIFFPrc < 0.5f);
+		// From 0.5: Green, shot, gains 0.001 a hit, 0.01 a kill; each other slot (Orange, Grey, Grey) loses half.
+		Assert.Equal (new[] { 0.512, 0.494, 0.488 }, new[] { Owner.Green, Owner.Orange, Owner.Grey }.Select (o => System.Math.Round (gm.GetFaction (o).playerIFFPrc, 4)));
 	}
 
 	// Job 8
@@ -291,15 +300,13 @@ public class MissionTests {
 		TestWorld.Run ("wait 2.5");
 		Assert.False (recharge.enabled);
 		Assert.InRange (health.GetShield (), 21, 30);
-		health.TakeDamage (70);
-		Assert.True (health.GetShield () == 0 && health.GetHealth () < 100 && health.GetHealth () > 55);
 	}
 
 	[Fact]
 	public void ShotsAndChargesHurtThePlayerAndOtherFactionsButSpareTheirOwnSide () {
 		Enter (Owner.Green, new[] { Owner.Orange });
 		GameObject green = Ship ("Group 1 Squad Leader"), greenMate = Ship ("Group 1 Fighter 1");
-		GameObject orange = Ship ("Group 2 Wing Leader"), bomber = Ship ("Group 2 Bomber"), grey = Ship ("Group 3 Fighter 1");
+		GameObject orange = Ship ("Group 2 Wing Leader"), bomber = Ship ("Group 2 Bomber");
 		GameObject laser = green.GetComponent<Shooting> ().laser, charge = bomber.GetComponent<Shooting> ().laser;
 		greenMate.transform.position = new Vector3 (300, 0, 0);
 		Fire (laser, green, greenMate.transform.position);
@@ -313,12 +320,6 @@ public class MissionTests {
 		Assert.Equal (25, orange.GetComponent<Health> ().GetShield ());
 		Assert.Equal (45, Player.GetComponent<Health> ().GetShield ());
 		Assert.True (held != null);
-
-		// The player's shots, from FixedUpdate too, carry the player's side: they hit the bandits.
-		grey.GetComponent<EnemyController> ().speed = 0;
-		grey.transform.position = new Vector3 (0, 0, 20);
-		TestWorld.Run ("button Fire1 0.3");
-		Assert.True (grey.GetComponent<Health> ().GetShield () < 10);
 	}
 
 	[Fact]

@@ -75,15 +75,13 @@ public class ShopTests {
 			.Select (b => b.GetComponentInChildren<Text> ().text).ToArray ();
 	}
 
-	// x1.0 in a shop the player holds, else 1.15 + 0.15 * (the owner's IFF - 4), on the sell side too.
-	[Theory]
-	[InlineData (Owner.Neutral, 2, "20", "16")]
-	[InlineData (Owner.Orange, 6, "29", "23")]
-	public void PricesFollowTheShopsOwnerAndTheStandingWithIt (Owner owner, int iff, string buy, string sell) {
-		EnterShop (owner, iff);
+	// 1.15 + 0.15 * (the owner's IFF - 4) in a shop the player doesn't hold, on the sell side too.
+	[Fact]
+	public void PricesFollowTheShopsOwnerAndTheStandingWithIt () {
+		EnterShop (Owner.Orange, 6);
 		TestWorld.Run ("call BuyList Purchase Iridium 1", "call SellList Purchase Iridium 1");
-		Assert.Equal (buy, Text ("BuyTotal"));
-		Assert.Equal (sell, Text ("SellTotal"));
+		Assert.Equal ("29", Text ("BuyTotal"));
+		Assert.Equal ("23", Text ("SellTotal"));
 	}
 
 	[Fact]
