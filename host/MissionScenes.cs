@@ -61,6 +61,20 @@ public static partial class Scenes {
 				ships[g][i] = ship;
 			}
 		}
+		// Off to the sides: a mine that goes with whatever touches it (DestroyByContact), and a drone
+		// that leaves once its rays find the Player near (Tracking).
+		GameObject mine = new GameObject ("Mine");
+		mine.transform.position = new Vector3 (-200, 0, 0);
+		BoxCollider mineCollider = mine.AddComponent<BoxCollider> ();
+		mineCollider.isTrigger = true;
+		mineCollider.size = new Vector3 (6, 6, 6);
+		DestroyByContact contact = mine.AddComponent<DestroyByContact> ();
+		contact.explosion = contact.playerExplosion = BuildEffectPrefab ("Mine Explosion");
+		GameObject drone = new GameObject ("Drone");
+		drone.transform.position = new Vector3 (200, 0, 0);
+		Tracking tracking = drone.AddComponent<Tracking> ();
+		tracking.trackTag = "Player";
+		tracking.distance = 40;
 		GameController controller = BuildMissionHud (hud.transform);
 		AbstractObjective objective;
 		if (spawned) {

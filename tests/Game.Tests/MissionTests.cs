@@ -113,6 +113,20 @@ public class MissionTests {
 		Assert.True (Player.GetComponent<Rigidbody> ().angularVelocity.magnitude < 0.01f);
 	}
 
+	[Fact]
+	public void AShotMineGoesWithTheShotAndTheDroneLeavesWhenThePlayerNears () {
+		Enter (Owner.Green);
+		GameObject mine = GameObject.Find ("Mine"), drone = GameObject.Find ("Drone");
+		Player.transform.position = new Vector3 (-200, 0, -40);
+		TestWorld.Run ("button Fire1 0.3");
+		Assert.True (mine == null);
+		Assert.NotNull (GameObject.Find ("Mine Explosion(Clone)"));
+		Assert.True (drone != null);
+		Player.transform.position = new Vector3 (170, 0, 0);
+		TestWorld.Run ("wait 0.1");
+		Assert.True (drone == null);
+	}
+
 	// Job 3
 	[Fact]
 	public void Fire1AlternatesTheGunsEveryFireRateAndEachShotHeatsSinkOne () {
