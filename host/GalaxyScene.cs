@@ -69,7 +69,7 @@ public static partial class Scenes {
 		GameObject allocationObject = new GameObject ("Allocation");
 		allocationObject.tag = "Allocation";
 		Allocation allocation = allocationObject.AddComponent<Allocation> ();
-		allocation.panel = Child ("Allocation Panel", allocationObject.transform);
+		allocation.panel = Child (allocationObject.transform, "Allocation Panel");
 		allocation.title = UI<Text> ("Allocation Title", allocation.panel.transform);
 		allocation.defenseText = UI<Text> ("Defense Chance", allocation.panel.transform);
 		Slider[] sliders = new Slider[6];
@@ -120,11 +120,11 @@ public static partial class Scenes {
 		controller.enterText = UI<Text> ("Enter Text", star.transform);
 		controller.enterText.text = "Enter";
 		controller.outerPanel = UI<Image> ("Outer Panel", star.transform).gameObject;
-		controller.innerPanel = Child ("Inner Panel", star.transform);
+		controller.innerPanel = Child (star.transform, "Inner Panel");
 		UI<Text> ("Resource Text", controller.innerPanel.transform);
 		UI<RawImage> ("Owner Ring", star.transform);
 		UI<RawImage> ("Nonowner Ring", star.transform);
-		GameObject region = Child ("Hover Region", star.transform);
+		GameObject region = Child (star.transform, "Hover Region");
 		region.layer = StarHoverLayer;
 		region.AddComponent<BoxCollider> ();
 		region.AddComponent<AudioSource> ();
@@ -213,7 +213,7 @@ public static partial class Scenes {
 			else
 				upgrades.defenseText[i - 3] = cost;
 		}
-		upgrades.tabs = new[] { Child ("Attack Tab", panel.transform), Child ("Defense Tab", panel.transform) };
+		upgrades.tabs = new[] { Child (panel.transform, "Attack Tab"), Child (panel.transform, "Defense Tab") };
 		for (int u = 0; u < 7; u++) {
 			UpgradeController upgrade = UI<UpgradeController> ("Upgrade" + u, upgrades.tabs[u < 4 ? 0 : 1].transform);
 			upgrade.upgradeNum = u;
@@ -231,14 +231,14 @@ public static partial class Scenes {
 		GameObject controller = new GameObject ("GameController");
 		controller.tag = "GameController";
 		EnterSystem enter = controller.AddComponent<EnterSystem> ();
-		enter.victoryPanel = Child ("Victory Panel", controller.transform);
+		enter.victoryPanel = Child (controller.transform, "Victory Panel");
 		UI<Text> ("Victory Text", enter.victoryPanel.transform).text = "Victory: no faction holds a system";
 		enter.victoryPanel.SetActive (false);
 
 		CarnageReport report = controller.AddComponent<CarnageReport> ();
 		report.open = controller.AddComponent<AudioSource> ();
 		report.close = controller.AddComponent<AudioSource> ();
-		report.hidePanel = Child ("Carnage Report", controller.transform);
+		report.hidePanel = Child (controller.transform, "Carnage Report");
 		report.title = UI<Text> ("Report Title", report.hidePanel.transform);
 		report.gained = UI<Text> ("Report Gained", report.hidePanel.transform);
 		report.gained.text = "Gained in ";
@@ -262,14 +262,8 @@ public static partial class Scenes {
 		}
 	}
 
-	static GameObject Child (string name, Transform parent) {
-		GameObject go = new GameObject (name);
-		go.transform.SetParent (parent, false);
-		return go;
-	}
-
 	static T UI<T> (string name, Transform parent, bool enabled = true) where T : Component {
-		T component = Child (name, parent).AddComponent<T> ();
+		T component = Child (parent, name).AddComponent<T> ();
 		if (component is Behaviour behaviour)
 			behaviour.enabled = enabled;
 		return component;

@@ -73,11 +73,11 @@ public static partial class Scenes {
 		menu.AddComponent<Animator> ();
 		menu.AddComponent<MainMenu> ();
 
-		GameObject creditsObject = MenuPart ("Credits", menu);
+		GameObject creditsObject = Child (menu.transform, "Credits");
 		creditsObject.AddComponent<Animator> ();
 		Credits credits = creditsObject.AddComponent<Credits> ();
-		credits.titleText = MenuPart ("Title Text", creditsObject).AddComponent<Text> ();
-		credits.subText = MenuPart ("Sub Text", creditsObject).AddComponent<Text> ();
+		credits.titleText = Child (creditsObject.transform, "Title Text").AddComponent<Text> ();
+		credits.subText = Child (creditsObject.transform, "Sub Text").AddComponent<Text> ();
 		credits.defaultHeight = 1080;
 		credits.titles = new[] { "Design", "Programming", "Art", "Music", "Thanks" };
 		credits.group1 = new[] { "A. Rowe" };
@@ -87,21 +87,15 @@ public static partial class Scenes {
 		credits.group5 = new[] { "Playtesters", "" };
 
 		// The controls panel: a label and a keyboard and a controller button per combat binding.
-		GameObject panel = MenuPart ("Controls Panel", menu);
+		GameObject panel = Child (menu.transform, "Controls Panel");
 		for (int i = 0; i < 14; i++) {
-			MenuPart ("Control Text", panel).AddComponent<Text> ();
+			Child (panel.transform, "Control Text").AddComponent<Text> ();
 			foreach (string device in new[] { "Keyboard", "Controller" }) {
-				GameObject button = MenuPart (device, panel);
+				GameObject button = Child (panel.transform, device);
 				button.AddComponent<Button> ();
-				MenuPart ("Binding", button).AddComponent<Text> ();
+				Child (button.transform, "Binding").AddComponent<Text> ();
 			}
 		}
 		menu.AddComponent<Controls> ().controlsPanel = panel;
-	}
-
-	static GameObject MenuPart (string name, GameObject parent) {
-		GameObject ui = new GameObject (name, typeof (RectTransform));
-		ui.transform.SetParent (parent.transform, false);
-		return ui;
 	}
 }

@@ -362,12 +362,4 @@ public static partial class Scenes {
 		effect.AddComponent<DestroyByTime> ().lifetime = 2;
 		return effect;
 	}
-
-	// A child object at a local position; a UI one (RectTransform) under a RectTransform parent.
-	public static GameObject Child (Transform parent, string name, Vector3 localPosition) {
-		GameObject child = parent is RectTransform ? new GameObject (name, typeof(RectTransform)) : new GameObject (name);
-		child.transform.SetParent (parent, false);
-		child.transform.localPosition = localPosition;
-		return child;
-	}
 }

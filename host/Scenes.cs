@@ -17,4 +17,19 @@ public static partial class Scenes {
 	static partial void RegisterMissions ();
 	static partial void RegisterEscort ();
 	static partial void RegisterShop ();
+
+	// A child object, left where its parent puts it: a UI one (RectTransform) under a RectTransform
+	// parent, a plain one otherwise.
+	public static GameObject Child (Transform parent, string name) {
+		GameObject child = parent is RectTransform ? new GameObject (name, typeof(RectTransform)) : new GameObject (name);
+		child.transform.SetParent (parent, false);
+		return child;
+	}
+
+	// The same, at a local position.
+	public static GameObject Child (Transform parent, string name, Vector3 localPosition) {
+		GameObject child = Child (parent, name);
+		child.transform.localPosition = localPosition;
+		return child;
+	}
 }

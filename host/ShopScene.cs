@@ -11,7 +11,7 @@ public static partial class Scenes {
 
 	static void BuildShop () {
 		// ShopFade's Start hides the shop panel, so it comes before the panel's scripts.
-		GameObject shopPanel = ShopUI ("Shop Panel", null);
+		GameObject shopPanel = new GameObject ("Shop Panel", typeof(RectTransform));
 		GameObject intro = new GameObject ("Intro");
 		ShopFade fade = intro.AddComponent<ShopFade> ();
 		ShopMovePlayer movePlayer = intro.AddComponent<ShopMovePlayer> ();
@@ -19,7 +19,7 @@ public static partial class Scenes {
 
 		fade.cam = ShopCamera ("Intro Camera", true);
 		fade.secondCam = ShopCamera ("Shop Camera", false);
-		fade.screen = ShopUI ("Fade Screen", null).AddComponent<RawImage> ();
+		fade.screen = new GameObject ("Fade Screen", typeof(RectTransform)).AddComponent<RawImage> ();
 		fade.sun = new GameObject ("Sun");
 		fade.shopPanel = shopPanel;
 		fade.beginWait = 1; fade.fovStart = 60; fade.fovEnd = 40; fade.fovTime = 0.5f;
@@ -41,8 +41,8 @@ public static partial class Scenes {
 		for (int i = 0; i < 6; i++)
 			held[i] = ShopText ("Held", shopPanel.transform);
 		Text credits = ShopText ("Credits", shopPanel.transform);
-		ShopBuySell sell = ShopUI ("Sell", shopPanel.transform).AddComponent<ShopBuySell> ();
-		ShopBuySell buy = ShopUI ("Buy", shopPanel.transform).AddComponent<ShopBuySell> ();
+		ShopBuySell sell = Child (shopPanel.transform, "Sell").AddComponent<ShopBuySell> ();
+		ShopBuySell buy = Child (shopPanel.transform, "Buy").AddComponent<ShopBuySell> ();
 		sell.sell = true;
 		// The sell list pays 0.8 of the buy list's price.
 		ShopList ("Sell", "Selling", sell.transform, held, credits, 0.8f);
@@ -53,15 +53,15 @@ public static partial class Scenes {
 		LeaveSystem leave = new GameObject ("Leave").AddComponent<LeaveSystem> ();
 		leave.holdTime = 1.5f;
 		ShopText ("Leave Text", leave.transform);
-		Slider slider = ShopUI ("Leave Slider", leave.transform).AddComponent<Slider> ();
-		slider.fillRect = ShopUI ("Fill", slider.transform).GetComponent<RectTransform> ();
+		Slider slider = Child (leave.transform, "Leave Slider").AddComponent<Slider> ();
+		slider.fillRect = Child (slider.transform, "Fill").GetComponent<RectTransform> ();
 		slider.fillRect.gameObject.AddComponent<Image> ();
 	}
 
 	// Six resource panels stacked downwards, each with a Text and a Button named resourceName and
 	// the option buttons Option1..3, each with a child Text.
 	static ShopResources ShopList (string side, string resourceName, Transform parent, Text[] held, Text credits, float multiplyer) {
-		ShopResources list = ShopUI (side + "List", parent).AddComponent<ShopResources> ();
+		ShopResources list = Child (parent, side + "List").AddComponent<ShopResources> ();
 		list.resourceName = resourceName;
 		list.otherButtonName = "Option";
 		list.transitionDistance = 40; list.transitionSpeed = 5; list.baseHeight = 600;
@@ -74,11 +74,11 @@ public static partial class Scenes {
 		string[] names = GameManager.GetResourceNames ();
 		list.resourcePanels = new GameObject[6];
 		for (int i = 0; i < 6; i++) {
-			GameObject panel = ShopUI (names[i], list.transform);
+			GameObject panel = Child (list.transform, names[i]);
 			panel.transform.position = new Vector3 (0, 300 - 60 * i, 0);
 			ShopText (resourceName, panel.transform).gameObject.AddComponent<Button> ();
 			for (int n = 1; n <= 3; n++)
-				ShopText ("Offer", ShopUI ("Option" + n, panel.transform).AddComponent<Button> ().transform);
+				ShopText ("Offer", Child (panel.transform, "Option" + n).AddComponent<Button> ().transform);
 			list.resourcePanels[i] = panel;
 		}
 		return list;
@@ -102,14 +102,7 @@ public static partial class Scenes {
 		return points;
 	}
 
-	static GameObject ShopUI (string name, Transform parent) {
-		GameObject go = new GameObject (name, typeof(RectTransform));
-		if (parent != null)
-			go.transform.SetParent (parent, false);
-		return go;
-	}
-
 	static Text ShopText (string name, Transform parent) {
-		return ShopUI (name, parent).AddComponent<Text> ();
+		return Child (parent, name).AddComponent<Text> ();
 	}
 }
