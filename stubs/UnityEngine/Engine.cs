@@ -22,6 +22,7 @@ namespace UnityEngine {
 		internal static bool building;
 		internal static string pendingScene;
 		internal static int frame;
+		static long yields;
 
 		public static string LoadedScene { get; private set; }
 
@@ -104,8 +105,8 @@ namespace UnityEngine {
 			ForEachRunning ("Update");
 			RunCoroutines ();
 			RunInvokes ();
-			Time.time += FrameTime;
 			frame++;
+			Time.time = (float)Now;
 			Input.EndFrame ();
 			RunDestroyQueue ();
 			if (pendingScene != null)
@@ -165,27 +166,32 @@ namespace UnityEngine {
 				}
 				object yielded = top.Current;
 				c.resumeFrame = frame + 1;
+				c.order = ++yields;
 				if (yielded is WaitForSeconds w) {
-					c.resumeAt = Time.time + w.seconds;
+					c.resumeAt = Math.Round (Now + w.seconds, 6);
 					return;
 				}
 				if (yielded is IEnumerator nested) {
 					c.stack.Push (nested);
 					continue;
 				}
-				c.resumeAt = Time.time;
+				c.resumeAt = Now;
 				return;
 			}
 			c.done = true;
 		}
 
+		// The time of this frame, exact to the microsecond, so that waits that end together tie.
+		static double Now { get { return Math.Round (frame * (double)FrameTime, 6); } }
+
+		// Waits that end in this frame resume in the order they end, ties in the order they began.
 		static void RunCoroutines () {
-			foreach (Coroutine c in coroutines.ToArray ()) {
+			foreach (Coroutine c in coroutines.OrderBy (c => c.resumeAt).ThenBy (c => c.order).ToArray ()) {
 				if (c.done || c.owner.destroyed || !c.owner.gameObject.activeInHierarchy) {
 					c.done = true;
 					continue;
 				}
-				if (c.resumeFrame <= frame && c.resumeAt <= Time.time + FrameTime / 2)
+				if (c.resumeFrame <= frame && c.resumeAt <= Now)
 					Advance (c);
 			}
 			coroutines.RemoveAll (c => c.done);

@@ -238,8 +238,9 @@ namespace UnityEngine {
 		internal readonly MonoBehaviour owner;
 		internal readonly string methodName;
 		internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator> ();
-		internal float resumeAt;
+		internal double resumeAt;
 		internal int resumeFrame;
+		internal long order;
 		internal bool done;
 
 		internal Coroutine (MonoBehaviour owner, IEnumerator routine, string methodName) {
