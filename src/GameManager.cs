@@ -422,11 +422,13 @@ public class GameManager : MonoBehaviour {
         // report.
         stuff[Significance.Shop] += resourceChange[Significance.Shop];
         GameObject.FindGameObjectWithTag ("GameController").GetComponentInChildren<CarnageReport> ().UpdateGained (stuff.Values);
+        resourceChange = GetSigDict ();
 
         if (IFFChange != null) {
             foreach (Owner faction in IFFChange.Keys) {
                 UpdateIFF (faction, IFFChange [faction]);
             }
+            IFFChange = null;
         }
 
         // Started by name so that StartCoroutine("AdvanceFactions") forms are consistent. The
@@ -454,6 +456,7 @@ public class GameManager : MonoBehaviour {
                     if (!victory) {
                         GetVictoryWinnings (faction.owner, faction.target.owner);
                         faction.target.star.GetComponent<StarController> ().SetNonowner (faction.target.owner);
+                        factions [faction.target.owner].controlled.Remove (faction.target);
                         faction.target.owner = faction.owner;
                         faction.controlled.Add (faction.target);
                         faction.target.star.GetComponent<StarController> ().SetOwner (faction.owner);
@@ -496,6 +499,7 @@ public class GameManager : MonoBehaviour {
                     if (success < (offenseResourcesAllocated - defenseResourcesAllocated) * 1.5f) {
                         GetVictoryWinnings (faction.owner, faction.target.owner);
                         faction.target.star.GetComponent<StarController> ().SetNonowner (faction.target.owner);
+                        factions [faction.target.owner].controlled.Remove (faction.target);
                         faction.target.owner = faction.owner;
                         faction.controlled.Add (faction.target);
                         faction.target.star.GetComponent<StarController> ().SetOwner (faction.owner);

@@ -68,8 +68,9 @@ public class StarController : MonoBehaviour {
 	}
 
 	public void DisableSystem (bool dis) {
-		disabled = dis;
-		enterText.enabled = !dis;
+		// A system beyond the player's fuel stays refused, whoever owns it.
+		disabled = dis || GameManager.instance.GetFaction (GameManager.Owner.Neutral).resources [GameManager.Significance.Fuel] < fuelCost;
+		enterText.enabled = !disabled;
 	}
 
 	public void SetOwner(GameManager.Owner newOwner) {

@@ -165,6 +165,16 @@ public class GalaxyTests {
 	}
 
 	[Fact]
+	public void AMissionsStandingChangeIsAppliedOnceOverTwoReturns () {
+		Start ();
+		GM.SetIFFChange (new Dictionary<Owner, float> { { Owner.Orange, -0.2f } });
+		Return (true);
+		Run ("call CloseReport CarnageReportClosed", "wait 16");
+		Return (false);
+		Assert.Equal (0.3f, F (Owner.Orange).playerIFFPrc, 4);
+	}
+
+	[Fact]
 	public void TheVictoryPanelShowsWhenNoFactionHoldsASystem () {
 		Start ();
 		foreach (GameManager.Star star in GM.stars.Where (s => Factions.Contains (s.owner)))
@@ -234,6 +244,7 @@ public class GalaxyTests {
 		int attackerIridium = GM.GetResource (attacker, Sig.Attack1);
 		Run ("call CloseReport CarnageReportClosed", "wait 6");
 		Assert.Equal (attacker, Star ("B-5").owner);
+		Assert.False (F (Owner.Neutral).controlled.Contains (Star ("B-5")));
 		Assert.Equal (100 - 100 / 3, GM.GetResource (Owner.Neutral, Sig.Attack1));
 		Assert.Equal (attackerIridium + 100 / 3, GM.GetResource (attacker, Sig.Attack1));
 	}
@@ -316,5 +327,15 @@ public class GalaxyTests {
 		Assert.Equal ("Galaxy", Engine.LoadedScene);
 		Run ("hover A-3", "click", "wait 1.1", "call GameController Buttoned", "wait 0.2");
 		Assert.Equal ("Scenario - Eliminate 1", Engine.LoadedScene);
+	}
+
+	// Each round after a return hands the shops on; one beyond the player's fuel stays refused.
+	[Fact]
+	public void ASystemBeyondThePlayersFuelStaysRefusedAfterARound () {
+		Start ();
+		Assert.True (GameObject.Find ("T-22").GetComponent<StarController> ().GetFuelCost () > GM.GetResource (Owner.Neutral, Sig.Fuel));
+		Return (false);
+		Run ("call CloseReport CarnageReportClosed", "wait 16", "hover T-22", "click", "wait 1.1", "call T-22 EnterSystem", "wait 0.2");
+		Assert.Equal ("Galaxy", Engine.LoadedScene);
 	}
 }

@@ -123,7 +123,7 @@ public class ShopTests {
 	}
 
 	[Fact]
-	public void HoldingTabLeavesForTheGalaxyWhoseReportShowsTheShopsCredits () {
+	public void HoldingTabLeavesForTheGalaxyWhoseReportShowsThatVisitsCredits () {
 		EnterShop (Owner.Neutral);
 		TestWorld.Run ("call BuyList Purchase Fuel 2", "call BuyList Confirm", "key Tab 1");
 		Assert.Equal ("Shop", Engine.LoadedScene);
@@ -131,5 +131,8 @@ public class ShopTests {
 		Assert.Equal ("Galaxy", Engine.LoadedScene);
 		Assert.Contains ("Report Gained: Gained in Shop", screen);
 		Assert.Contains ("Gained 7: Space Bucks: -45", screen);
+
+		TestWorld.Run ("call CloseReport CarnageReportClosed", "wait 16", "hover A-1", "click", "wait 1.1", "call A-1 EnterSystem", "wait 7.2");
+		Assert.Contains ("Gained 7: Space Bucks: 0", TestWorld.Run ("key Tab 2", "screen"));
 	}
 }
