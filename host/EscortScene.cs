@@ -71,6 +71,7 @@ public static partial class Scenes {
 
 		GameObject button = Child (hud, "Take System", Vector3.zero);
 		button.AddComponent<Button> ();
+		button.AddComponent<TakeSystemButton> ().controller = hud.GetComponentInChildren<GameController> ();
 		Child (button.transform, "Take System Text", Vector3.zero).AddComponent<Text> ().text = "Take the system";
 		button.SetActive (false);
 
@@ -84,6 +85,13 @@ public static partial class Scenes {
 		spawner.waves = 2;
 		spawner.spawnDistance = 150;
 		spawner.button = button;
+	}
+
+	// The button's OnClick listener calls GameController.Buttoned.
+	class TakeSystemButton : MonoBehaviour {
+		public GameController controller;
+
+		void Buttoned () { controller.Buttoned (); }
 	}
 
 	// The scenery around the play area (the origin, scene clamp 2000):

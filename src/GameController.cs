@@ -232,6 +232,7 @@ public class GameController : MonoBehaviour
         print("New Owner: " + GameManager.Owner.Neutral);
 	    // Leaving through this path always sets the system owner to Neutral.
 	    GameManager.instance.SetNewOwner(GameManager.Owner.Neutral);
+	    GameManager.instance.ReturnFromMission(true);
 		Application.LoadLevel("Galaxy");
 	}
 

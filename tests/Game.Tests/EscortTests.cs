@@ -95,8 +95,9 @@ public class EscortTests {
 		Assert.Null (GameObject.Find ("Generator Explosion(Clone)"));
 		Assert.Contains ("Take System Text: Take the system", TestWorld.Run ("screen"));
 
-		TestWorld.Run ("call Game Controller Buttoned", "wait 0.1");
+		Assert.Contains ("Report Title: Victory", TestWorld.Run ("call Take System Buttoned", "wait 0.1", "screen"));
 		Assert.Equal ("Galaxy", Engine.LoadedScene);
+		TestWorld.Run ("call CloseReport CarnageReportClosed", "wait 16");
 		Assert.Equal (GameManager.Owner.Neutral, system.owner);
 		Assert.Equal (GameManager.Owner.Neutral, system.star.GetComponent<StarController> ().currentOwner);
 	}
