@@ -71,7 +71,8 @@ public class AsteroidSpawner : MonoBehaviour {
 								}
 							}
 
-							failedAttempts++;
+							if (!canSpawn)
+								failedAttempts++;
 						}
 
 						GameObject obj = Instantiate(asteroids[Random.Range(0, asteroids.Length)], position, Quaternion.identity) as GameObject;

@@ -8,6 +8,7 @@ public class BasicPatrol : AbstractedPatrol {
 
 	private float thetaTimer;
 	private float phiTimer;
+	private float timerTime = -1;
 
 	/// <summary>
 	/// Finds the nearest ship of another faction within maxSearchDis. If none is found it falls
@@ -41,15 +42,17 @@ public class BasicPatrol : AbstractedPatrol {
 		if (leader == null) {
 			ai.FollowingLeader(true);
 
-			if (patrolRadius != 0) {
+			if (patrolRadius != 0 && timerTime != Time.time) {
 				// Angular speed equals patrolSpeed divided by radius, which keeps the linear speed
-				// at patrolSpeed. A zero radius freezes the orbit.
+				// at patrolSpeed. A zero radius freezes the orbit. The timers advance once a frame,
+				// however many minions a leader's patrol serves.
 				thetaTimer += Time.deltaTime * patrolSpeed / patrolRadius;
 			}
 
-			if (patrolRadius != 0) {
+			if (patrolRadius != 0 && timerTime != Time.time) {
 				phiTimer += Time.deltaTime * patrolSpeed * phiMod / patrolRadius;
 			}
+			timerTime = Time.time;
 
 			if (thetaTimer >= 2*Mathf.PI) {
 				thetaTimer = 0;

@@ -65,9 +65,9 @@ public class Controls : MonoBehaviour
             }
         }
         
-        // Labels are rewritten every frame while the panel is open, so binding changes show at
-        // once.
-        if (done && controlsPanel.activeSelf)
+        // Labels are rewritten every frame while the panel is open, once InputKey is found, so
+        // binding changes show at once.
+        if (done && controlsPanel.activeSelf && inputKey != null)
         {
             int i = 0;
             foreach (string s in inputKey.GetKeyboardCombat())

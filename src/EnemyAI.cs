@@ -54,8 +54,9 @@ public class EnemyAI : MonoBehaviour {
 		leaderTimer = 0f;
 
 		// Finding a leader runs before the default minions attach, so this ship can be both a
-		// minion and a leader.
-		FindLeader();
+		// minion and a leader. A leader whose Start ran first may have taken this ship already.
+		if (leader == null)
+			FindLeader();
 
 		if (defaultMinions.Length > 0) {
 			minions = new ArrayList();

@@ -95,7 +95,7 @@ public class GalaxyGenerator : MonoBehaviour
             obj.transform.SetParent(transform);
 
             // Calculates what the next values are going to be for radius and angle
-            angle += (maxAngle / particles) + (maxAngle / particles) * Random.Range(-offsetVarience, offsetVarience);
+            angle += ((maxAngle - startAngle) / particles) + ((maxAngle - startAngle) / particles) * Random.Range(-offsetVarience, offsetVarience);
             // Radius grows by about radiusIncrement over the whole spiral.
             radius += (radiusIncrement / particles) + (radiusIncrement / particles) * Random.Range(-offsetVarience, offsetVarience);
             // varience and sizeVarience move in equal steps from their start values toward their

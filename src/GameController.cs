@@ -60,18 +60,18 @@ public class GameController : MonoBehaviour
 		    print("Factions in Encounter: " + opposition[0] + ", " + opposition[1] + ", " + opposition[2] + ", " +
 		          opposition[3]);
 		    // In a "0" situation every slot holds the first opposing faction.
-		    if (GameManager.instance.GetNextSituation().Contains("0"))
+		    if (objectives.Length > 0 && GameManager.instance.GetNextSituation().Contains("0"))
 		    {
                 GameManager.Owner[] factions = { opposition[0], opposition[0], opposition[0], opposition[0] };
                 objectives[curObjective].SetFactions(factions);
                 
             }
-            else if (GameManager.instance.GetNextSituation().Contains("bandits"))
+            else if (objectives.Length > 0 && GameManager.instance.GetNextSituation().Contains("bandits"))
 			{
                 
                 objectives[curObjective].SetFactions(opposition);
 			}
-			else
+			else if (objectives.Length > 0)
 			{
                 objectives[curObjective].SetFactions(opposition);
             }

@@ -619,7 +619,7 @@ public class GameManager : MonoBehaviour {
                     if (contested.Count > 0) {
                         targetSector = contested [Random.Range (0, contested.Count)];
                         faction.target = faction.GetUncontrolledStarInSector (sectorGroups, targetSector);
-                    } else if (faction.waitTime == 0) {
+                    } else if (faction.waitTime == 0 && faction.destination.Count > 0) {
                         faction.target = faction.destination [Random.Range (0, faction.destination.Count)] as Star;
                         targetSector = faction.target.star.GetComponentInParent<Transform> ();
                     } else if (faction.waitTime < 0) {
@@ -888,8 +888,8 @@ public class GameManager : MonoBehaviour {
         if (factions [Owner.Neutral].target != null) {
             if (factions [Owner.Neutral].target.star.Equals (target)) {
                 factions [Owner.Neutral].target = null;
-                Destroy (factions [Owner.Neutral].line [0]);
-                Destroy (factions [Owner.Neutral].line [1]);
+                Destroy (factions [Owner.Neutral].line [0].gameObject);
+                Destroy (factions [Owner.Neutral].line [1].gameObject);
                 factions [Owner.Neutral].linePos = Vector3.zero;
             }
         }

@@ -19,8 +19,8 @@ public class Mover : MonoBehaviour
 		if (pause == 0 && relVel < 1f)
 		{
 			// Speed ramps from zero to full; with acceleration 100 this takes about 0.01 s, and
-			// the last step may go past 1.
-			relVel += Mathf.Clamp(Time.deltaTime*acceleration, 0f, 1f);
+			// the last step stops at 1.
+			relVel = Mathf.Clamp(relVel + Time.deltaTime*acceleration, 0f, 1f);
 		}
 		
 		GetComponent<Rigidbody>().velocity = transform.forward * speed * relVel;

@@ -71,7 +71,7 @@ public class ObjectiveEscort : AbstractObjective {
           print("Entering Phase "+escortPhase);
         }
       }else if(escortPhase == 2){
-        curEscort.transform.rotation = Quaternion.RotateTowards(curEscort.transform.rotation, Quaternion.FromToRotation(escortWait.transform.position, curEscort.transform.position), Time.deltaTime*20f);
+        curEscort.transform.rotation = Quaternion.RotateTowards(curEscort.transform.rotation, Quaternion.FromToRotation(Vector3.forward, escortWait.transform.position - curEscort.transform.position), Time.deltaTime*20f);
         curEscort.transform.position = Vector3.MoveTowards(curEscort.transform.position, escortWait.transform.position, Time.deltaTime*30f);
 
         if(Vector3.Distance(curEscort.transform.position, escortWait.transform.position) < 1f){
@@ -82,7 +82,7 @@ public class ObjectiveEscort : AbstractObjective {
           print("Entering Phase "+escortPhase);
         }
       }else if(escortPhase == 3){
-        curEscort.transform.rotation = Quaternion.RotateTowards(curEscort.transform.rotation, Quaternion.FromToRotation(curEscort.transform.position, escortSafe.transform.position), Time.deltaTime*10f);
+        curEscort.transform.rotation = Quaternion.RotateTowards(curEscort.transform.rotation, Quaternion.FromToRotation(Vector3.forward, escortSafe.transform.position - curEscort.transform.position), Time.deltaTime*10f);
         
         if(escortTimer > 0){
           escortTimer -= Time.deltaTime;
@@ -91,7 +91,7 @@ public class ObjectiveEscort : AbstractObjective {
           print("Entering Phase "+escortPhase);
         }
       }else if(escortPhase == 4){
-        curEscort.transform.rotation = Quaternion.RotateTowards(curEscort.transform.rotation, Quaternion.FromToRotation(curEscort.transform.position, escortSafe.transform.position), Time.deltaTime*20f);
+        curEscort.transform.rotation = Quaternion.RotateTowards(curEscort.transform.rotation, Quaternion.FromToRotation(Vector3.forward, escortSafe.transform.position - curEscort.transform.position), Time.deltaTime*20f);
         curEscort.transform.position = Vector3.MoveTowards(curEscort.transform.position, escortSafe.transform.position, Time.deltaTime*30f);
 
         if(Vector3.Distance(curEscort.transform.position, escortSafe.transform.position) < 1f){
@@ -122,7 +122,7 @@ public class ObjectiveEscort : AbstractObjective {
         foreach(GameObject e in attackGroup){
           // attackPositions needs at least as many entries as attackGroup, indexed in the same
           // order.
-          GameObject tmp = Instantiate(e, attackPositions[pos], Quaternion.LookRotation(-defendTarget.transform.position)) as GameObject;
+          GameObject tmp = Instantiate(e, attackPositions[pos], Quaternion.LookRotation(defendTarget.transform.position - attackPositions[pos])) as GameObject;
           // Each spawned enemy heads for the player's position at spawn time, and does not follow
           // later movement.
           tmp.GetComponent<EnemyAI>().moveTarget = GameObject.FindGameObjectWithTag("Player").transform.position;

@@ -54,7 +54,7 @@ public class OnCollide : MonoBehaviour
 	{
 	    // An empty hitTag hits anything; otherwise the tag must match, or the target must be an
 	    // Enemy of another faction. Trigger colliders are never hit.
-	    if (isTrigger && !isDead && (hitTag == string.Empty || (hitTag == other.tag || (other.tag == "Enemy" && other.transform.GetComponentInParent<EnemyController>().faction != faction)) && !other.isTrigger))
+	    if (isTrigger && !isDead && (hitTag == string.Empty || hitTag == other.tag || (other.tag == "Enemy" && other.transform.GetComponentInParent<EnemyController>().faction != faction)) && !other.isTrigger)
 	    {
 	        GameObject burst = Instantiate(sparks, transform.position,
 	            Quaternion.FromToRotation(Vector3.forward, transform.position - other.transform.position)) as GameObject;
@@ -70,7 +70,7 @@ public class OnCollide : MonoBehaviour
 	            }
 	            // Only player shots change faction standing, and they count as destroyed when the
 	            // target's health is zero or below.
-	            if (faction == GameManager.Owner.Neutral)
+	            if (faction == GameManager.Owner.Neutral && health != null && other.GetComponentInParent<EnemyController>() != null)
 	            {
 	                GameObject.FindGameObjectWithTag("GameController").GetComponent<GameController>().WasAttacked(other.GetComponentInParent<EnemyController>().faction, health.curHealth <= 0);
 	            }

@@ -77,6 +77,7 @@ public class PlayerController: MonoBehaviour {
 	//Mouse Input
 	private bool rightMouseButtonDown;  //activated movement with the right clicking and not activated by clicking
 	private bool dragAxisToggle;		//seeing if the drag button has been pressed and has let-go
+	private int dragFrame = -1;			//the frame whose drag button press was handled, so Update and FixedUpdate toggle once
 	private Vector2 mousePos;       // tracking the last position of the mouse for mouse pivoting
 
 	//Targeting
@@ -89,6 +90,7 @@ public class PlayerController: MonoBehaviour {
 	/// </summary>
 	private ArrayList targetList;       // list of potential enemies to target
 	private GameObject targetingCanvas; // canvas that is instantiated that is the canvas for the targeting
+	private int targetFrame = -1;       // the frame whose targeting button press was handled, so Update and FixedUpdate take one target
     
 	//Death
 	private bool isDead;                // determines if player is dead or not
@@ -141,12 +143,13 @@ public class PlayerController: MonoBehaviour {
 
 			//Universal Mouse and Xbox		
 
-			if(Input.GetButtonDown("Drag") || (!dragAxisToggle && Input.GetAxis("Drag") < 0)) 
+			if((Input.GetButtonDown("Drag") && dragFrame != Time.frameCount) || (!dragAxisToggle && Input.GetAxis("Drag") < 0)) 
 			{
 				// Drag only switches between 0 and 2. Any other drag set on the Rigidbody becomes
 				// 0 on the first toggle.
 				playerBody.drag = (playerBody.drag == 0) ? 2 : 0;
 				dragAxisToggle = true;
+				dragFrame = Time.frameCount;
 			}
 
 			// The latch makes a held trigger (axis below 0) toggle only once. It clears only when
@@ -162,9 +165,10 @@ public class PlayerController: MonoBehaviour {
 
 			//Targeting
 
-			if(Input.GetButtonDown("Target")) 
+			if(Input.GetButtonDown("Target") && targetFrame != Time.frameCount) 
 			{
 				targetHeld = true;
+				targetFrame = Time.frameCount;
 				
 				// Each press moves to another in-range enemy that is not already in the list, so
 				// repeated presses cycle through enemies. When none are left, the list restarts.
@@ -362,10 +366,11 @@ public class PlayerController: MonoBehaviour {
 
 			//Universal Mouse and Xbox		
 			
-			if(Input.GetButtonDown("Drag") || (!dragAxisToggle && Input.GetAxis("Drag") < 0)) 
+			if((Input.GetButtonDown("Drag") && dragFrame != Time.frameCount) || (!dragAxisToggle && Input.GetAxis("Drag") < 0)) 
 			{
 				playerBody.drag = (playerBody.drag == 0) ? 2 : 0;
 				dragAxisToggle = true;
+				dragFrame = Time.frameCount;
 			}
 			
 			if(dragAxisToggle) 
@@ -379,9 +384,10 @@ public class PlayerController: MonoBehaviour {
 			
 			//Targeting
 			
-			if(Input.GetButtonDown("Target")) 
+			if(Input.GetButtonDown("Target") && targetFrame != Time.frameCount) 
 			{
 				targetHeld = true;
+				targetFrame = Time.frameCount;
 				
 				GameObject target = TargetEnemy();
 				
@@ -675,7 +681,8 @@ public class PlayerController: MonoBehaviour {
 		isDead = true;
 		// AddCredits receives -5% of GetResource(Neutral, Shop). A value of 1000 there costs 50
 		// credits.
-		GameManager.instance.AddCredits(GameManager.instance.GetResource(GameManager.Owner.Neutral, GameManager.Significance.Shop) * -0.05f);
+		if (GameManager.instance != null)
+			GameManager.instance.AddCredits(GameManager.instance.GetResource(GameManager.Owner.Neutral, GameManager.Significance.Shop) * -0.05f);
 		// Destroy takes effect at the end of the frame. isDead stops any later Update or
 		// FixedUpdate in that frame from acting.
 		Destroy (gameObject);

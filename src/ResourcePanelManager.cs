@@ -93,9 +93,8 @@ public class ResourcePanelManager : MonoBehaviour
 		for (int i = 0; i < playerRes.Length; i++) 
 		{
 			// Each bar is scaled against the largest of the four totals, so the leader reads full.
-			// Example: 30, 60, 15, 0 gives 0.5, 1, 0.25, 0. If all four are 0 the division gives
-			// NaN.
-			float max = Mathf.Max(playerRes[i], orangeRes[i], greenRes[i], purpleRes[i]);
+			// Example: 30, 60, 15, 0 gives 0.5, 1, 0.25, 0. If all four are 0 every bar reads 0.
+			float max = Mathf.Max(1, playerRes[i], orangeRes[i], greenRes[i], purpleRes[i]);
 
 			playerSliders[i].value = (float)playerRes[i] / max;
 			orangeSliders[i].value = (float)orangeRes[i] / max;

@@ -249,6 +249,7 @@ namespace UnityEngine {
 	public static class Time {
 		public static float time { get; internal set; }
 		public static float deltaTime { get { return Engine.FrameTime; } }
+		public static int frameCount { get { return Engine.frame; } }
 	}
 
 	public static class Application {

@@ -40,10 +40,12 @@ public class EscortTests {
 		Assert.InRange (Transport.transform.position.z, -100, -90);   // at "Escort Safe", flying 30/s
 		TestWorld.Run ("wait 5.2");
 		Assert.True (Vector3.Distance (Transport.transform.position, new Vector3 (0, 30, 50)) < 1);
+		Assert.InRange (Vector3.Angle (Transport.transform.forward, Vector3.forward), 0, 10);   // faced the station, now turning back
 		TestWorld.Run ("wait 14.5");
 		Assert.True (Vector3.Distance (Transport.transform.position, new Vector3 (0, 30, 50)) < 1);
 		TestWorld.Run ("wait 1");
 		Assert.InRange (Transport.transform.position.z, 20, 48);   // held 15 s, now flying back
+		Assert.InRange (Vector3.Angle (Transport.transform.forward, Vector3.back), 0, 30);   // turning to face the safe point
 		TestWorld.Run ("wait 4.7");
 		Assert.Null (Transport);
 		Assert.Contains ("Completion: 1/2\n", TestWorld.Run ("button Back", "screen"));   // the panel hid itself

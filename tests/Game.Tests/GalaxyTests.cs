@@ -186,6 +186,21 @@ public class GalaxyTests {
 		Assert.Contains ("Victory Text: Victory: no faction holds a system", Run ("screen"));
 	}
 
+	// A faction whose wait is over but that holds everything near it waits on; the round still ends.
+	[Fact]
+	public void AFactionWithNothingLeftToAttackLetsTheRoundFinish () {
+		Start ();
+		foreach (GameManager.Star star in GM.stars)
+			star.owner = Owner.Orange;
+		foreach (Owner owner in Factions)
+			F (owner).target = null;
+		F (Owner.Orange).waitTime = 1;
+		Return (false);
+		Run ("call CloseReport CarnageReportClosed", "wait 1.5");
+		Assert.True (GM.IsInitilized ());
+		Assert.Null (F (Owner.Orange).target);
+	}
+
 	[Fact]
 	public void TheMapGoesBackToTheMainMenu () {
 		Start ();

@@ -87,6 +87,8 @@ public class MissionTests {
 		TestWorld.Run ("axis Drag -1", "wait 0.1", "axis Drag 0", "axis Jump 1", "wait 0.5", "axis Jump 0");
 		Assert.Equal (0, body.drag);
 		Assert.True (body.velocity.y > 5);
+		TestWorld.Run ("button Drag");   // one press, read by Update and FixedUpdate, toggles once
+		Assert.Equal (2, body.drag);
 
 		TestWorld.Run ("axis Horizontal 1", "wait 0.2", "axis Horizontal 0");
 		Assert.True (Mathf.Abs (Vector3.Dot (body.angularVelocity, Player.transform.forward)) > 0.3f);
@@ -143,8 +145,11 @@ public class MissionTests {
 	public void TargetCyclesThroughEnemiesInRangeResetsWhenHeldAndTakesTheNextWhenOneDies () {
 		Enter (Owner.Green);
 		GameController controller = GameObject.FindWithTag ("GameController").GetComponent<GameController> ();
+		float range = Player.GetComponent<PlayerController> ().targetRange;
+		GameObject inRange = GameObject.FindGameObjectsWithTag ("Enemy").First (e => Vector3.Distance (Player.transform.position, e.transform.position) < range);
 		TestWorld.Run ("button Target");
 		GameObject first = Object.FindObjectOfType<TargetCanvasController> ().transform.parent.gameObject;
+		Assert.Same (inRange, first);   // one press takes one target
 		TestWorld.Run ("wait 0.02", "button Target");
 		GameObject second = Object.FindObjectOfType<TargetCanvasController> ().transform.parent.gameObject;
 		Assert.Equal ("Enemy", second.tag);
@@ -170,7 +175,14 @@ public class MissionTests {
 		Enter (Owner.Green);
 		EnemyAI commander = AI ("Group 1 Commander"), wing = AI ("Group 2 Wing Leader");
 		Vector3 start = commander.transform.position;
-		TestWorld.Run ("wait 3");
+		// The squad leader's one minion patrol turns at patrolSpeed / patrolRadius (20 / 25), however
+		// many of its four minions ask it each frame.
+		BasicPatrol circle = (BasicPatrol)Ship ("Group 1 Squad Leader").GetComponent<CommandedMinionPatrol> ().minionAI;
+		System.Func<float> angle = () => { Vector3 at = circle.GetPatrolTarget (null, AI ("Group 1 Fighter 1"), Vector3.zero, 0, 0); return (float)System.Math.Atan2 (at.y, at.x); };
+		float before = angle ();
+		TestWorld.Run ("wait 0.5");
+		Assert.InRange (Mathf.Repeat (angle () - before, 2 * Mathf.PI), 0.38f, 0.42f);
+		TestWorld.Run ("wait 2.5");
 		Assert.True (Vector3.Distance (start, commander.transform.position) > 20);
 		Assert.InRange (Vector3.Distance (commander.moveTarget, commander.transform.position), 0, 80);
 

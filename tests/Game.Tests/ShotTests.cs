@@ -49,4 +49,27 @@ public class ShotTests {
 		Assert.Equal (-15, health.GetHealth ());
 		Assert.Equal (1, probe.deaths);
 	}
+
+	// With no hitTag a player's shot goes through a trigger and hits scenery that is no ship.
+	[Fact]
+	public void APlayersShotPassesTriggersAndHitsSceneryThatIsNoShip () {
+		Engine.Reset ();
+		GameObject sparks = Engine.Prefab (new GameObject ("Sparks"));
+		GameObject zone = new GameObject ("Zone");
+		zone.transform.position = new Vector3 (0, 0, 5);
+		zone.AddComponent<BoxCollider> ().isTrigger = true;
+		GameObject rock = new GameObject ("Rock");
+		rock.transform.position = new Vector3 (0, 0, 10);
+		rock.AddComponent<BoxCollider> ().size = new Vector3 (4, 4, 4);
+		Health health = rock.AddComponent<Health> ();
+		health.maxHealth = 100;
+		GameObject player = new GameObject ("Player");
+		player.tag = "Player";
+
+		GameObject shot = Shot (Vector3.zero, sparks);
+		shot.GetComponent<OnCollide> ().SetShotFrom (player);
+		Engine.Run (0.5f);
+		Assert.Equal (70, health.GetHealth ());
+		Assert.True (shot == null);
+	}
 }
