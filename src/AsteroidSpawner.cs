@@ -114,14 +114,14 @@ public class AsteroidSpawner : MonoBehaviour {
 			}
 		}
 
-		int num = 0;
+		int index = 0;
 		// The nearest renderNum groups are shown and the rest are hidden. Zero hides them all.
-		for (; num < renderNum && num < distance.Count; num++) {
-			(distance[num] as GameObject).SetActive(true);
+		for (; index < renderNum && index < distance.Count; index++) {
+			(distance[index] as GameObject).SetActive(true);
 		}
 
-		for (; num < distance.Count; num++) {
-			(distance[num] as GameObject).SetActive(false);
+		for (; index < distance.Count; index++) {
+			(distance[index] as GameObject).SetActive(false);
 		}
 	}
 }

@@ -43,11 +43,11 @@ public class CommandedMinionPatrol : AbstractedMinion {
 		}
 	}
 
-	Vector3 GetPatrolVector(GameObject minion, int num) {
+	Vector3 GetPatrolVector(GameObject minion, int slot) {
 		// This marks the leader, not the minion, as following, which gives the leader the speed
 		// scaling while it has patrolling minions.
 		GetComponent<EnemyAI>().FollowingLeader(true);
-		switch (num) {
+		switch (slot) {
 			case 0:
 				// Slots 0 and 1 circle flat, half a turn apart. Slots 2 and 3 get phi 1 and
 				// quarter-turn offsets, so they also bob along z.

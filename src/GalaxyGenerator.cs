@@ -34,20 +34,20 @@ public class GalaxyGenerator : MonoBehaviour
         while (angle < maxAngle)
         {
             // A negative radius is halved
-            float angleUsed = radius < 0 ? radius / 2 : radius;
+            float radiusUsed = radius < 0 ? radius / 2 : radius;
 
             // Affected by varience pattern
-            ParticleSystem temp = starParticle.GetComponent<ParticleSystem>();
+            ParticleSystem starSystem = starParticle.GetComponent<ParticleSystem>();
             // Uniform jitter within plus or minus varience on each axis.
             Vector3 adjVarience = new Vector3(Random.Range(-varience.x, varience.x), Random.Range(-varience.y, varience.y), Random.Range(-varience.z, varience.z));
             // Ties the z jitter to the y jitter.
             adjVarience.z += adjVarience.y;
 
             // Modifies since the given x-z coordinates work with a circle
-            Vector3 pos = new Vector3(Mathf.Cos(angle) * modifier.x, Mathf.Sin(angle) * modifier.y, Mathf.Sin(angle) * modifier.z) * angleUsed + adjVarience;
+            Vector3 pos = new Vector3(Mathf.Cos(angle) * modifier.x, Mathf.Sin(angle) * modifier.y, Mathf.Sin(angle) * modifier.z) * radiusUsed + adjVarience;
             pos += transform.position; // Make sure it uses its spot
 
-            if (temp != null)
+            if (starSystem != null)
             {
                 // Weights act as running thresholds: below w0 picks band 0, below w0+w1 band 1,
                 // else band 2. Needs two weights and three colour pairs.
@@ -72,7 +72,7 @@ public class GalaxyGenerator : MonoBehaviour
                     // Each channel is drawn between the two colours of the chosen band. The
                     // settings are written on starParticle before Instantiate, so each clone
                     // copies the values of its own step.
-                    temp.startColor = new Color(Random.Range(startColor1[index].r, startColor2[index].r), 
+                    starSystem.startColor = new Color(Random.Range(startColor1[index].r, startColor2[index].r), 
                                                 Random.Range(startColor1[index].g, startColor2[index].g), 
                                                 Random.Range(startColor1[index].b, startColor2[index].b),
                                                 Random.Range(startColor1[index].a, startColor2[index].a));
@@ -82,11 +82,11 @@ public class GalaxyGenerator : MonoBehaviour
                 // stays.
                 if (sizeVarienceStart != sizeVarienceEnd)
                 {
-                    temp.startSize = sizeVarience;
+                    starSystem.startSize = sizeVarience;
                 }
 
                 // Apply some rotation
-                temp.startRotation = Random.Range(-Mathf.PI, Mathf.PI);
+                starSystem.startRotation = Random.Range(-Mathf.PI, Mathf.PI);
             }
 
             // Spawn in the star

@@ -89,24 +89,24 @@ public class GameManager : MonoBehaviour {
         public List<Transform> GetContested(Transform[] sectorGroups) {
             List<Transform> contested = new List<Transform> ();
             foreach (Transform group in sectorGroups) {
-                int num = 0;
+                int owned = 0;
                 // Starts at -1, so it ends at the star count minus one. Shops and all owners are
                 // included in that count.
-                int is_return = - 1;
-                int neutral_IFF = 0;
+                int lastIndex = - 1;
+                int settledNeutral = 0;
                 foreach (StarController star in group.GetComponentsInChildren<StarController> ()) {
-                    is_return += 1;
+                    lastIndex += 1;
                     if (star.currentOwner == owner)
-                        num += 1;
+                        owned += 1;
                     // When this faction will not attack Neutral stars, those stars count as
                     // settled, so they do not make the sector contested.
                     if (star.currentOwner == Owner.Neutral && playerIFF <= 3)
-                        neutral_IFF += 1;
+                        settledNeutral += 1;
                 }
                 // A sector is contested when this faction holds part of it and the remaining
                 // unsettled stars exceed one. Example: 5 stars, 2 owned, no Neutral counted: 2 <
                 // 4, so the sector is contested.
-                if (num > 0 && num + neutral_IFF < is_return)
+                if (owned > 0 && owned + settledNeutral < lastIndex)
                     contested.Add (group);
             }
             return contested;
@@ -414,14 +414,14 @@ public class GameManager : MonoBehaviour {
         }
 
         inGalaxy = true;
-        Dictionary<Significance, int> stuff = GetSigDict ();
+        Dictionary<Significance, int> gained = GetSigDict ();
         if (owner != Owner.Neutral) {
-            stuff = GetVictoryWinnings (Owner.Neutral, owner);
+            gained = GetVictoryWinnings (Owner.Neutral, owner);
         }
         // Spending and earning in the shop during the mission is added to the credits shown in the
         // report.
-        stuff[Significance.Shop] += resourceChange[Significance.Shop];
-        GameObject.FindGameObjectWithTag ("GameController").GetComponentInChildren<CarnageReport> ().UpdateGained (stuff.Values);
+        gained[Significance.Shop] += resourceChange[Significance.Shop];
+        GameObject.FindGameObjectWithTag ("GameController").GetComponentInChildren<CarnageReport> ().UpdateGained (gained.Values);
         resourceChange = GetSigDict ();
 
         if (IFFChange != null) {
@@ -728,13 +728,13 @@ public class GameManager : MonoBehaviour {
     /// the attacker gains the same amount. Example: 200 with 3 stars gives 40.
     /// </summary>
     private Dictionary<Significance, int> GetVictoryWinnings (Owner attackers, Owner defenders) {
-        Dictionary<Significance, int> significance = GetSigDict ();
+        Dictionary<Significance, int> winnings = GetSigDict ();
         foreach (Significance res in Faction.ToArray()) {
-            significance [res] += factions [defenders].resources [res] / (factions [defenders].controlled.Count + 2);
-            factions [defenders].resources [res] -= significance [res];
-            factions [attackers].resources [res] += significance [res];
+            winnings [res] += factions [defenders].resources [res] / (factions [defenders].controlled.Count + 2);
+            factions [defenders].resources [res] -= winnings [res];
+            factions [attackers].resources [res] += winnings [res];
         }
-        return significance;
+        return winnings;
     }
 
     private IEnumerator CheckForPlayerConflict (int i) {
@@ -792,7 +792,7 @@ public class GameManager : MonoBehaviour {
     }
 
 	public string GetStarSituation(Star star) {
-		int num = 0;
+		int attackers = 0;
 		// opposition[0] is the defender, and entries 1 to 3 are attackers in dictionary order. The
 		// count of attackers is appended to the returned situation.
 		opposition [0] = star.owner;
@@ -803,25 +803,25 @@ public class GameManager : MonoBehaviour {
         foreach (Owner faction in factions.Keys) {
             if (faction != Owner.Grey && faction != Owner.Neutral) {
                 if (factions [faction].target != null && factions [faction].target == star) {
-                    num++;
-                    opposition [num] = faction;
-					print ("Attacker " + num + ": " + opposition [num].ToString());
+                    attackers++;
+                    opposition [attackers] = faction;
+					print ("Attacker " + attackers + ": " + opposition [attackers].ToString());
                 }
             }
         }
         if (star.significance == Significance.Shop) {
             return "shop";
         }
-        if (num == 0) {
+        if (attackers == 0) {
             if (star.owner == Owner.Grey)
                 return "bandits0";
             else
                 return "faction0";
         } else {
             if (star.owner == Owner.Grey)
-                return "bandits" + num;
+                return "bandits" + attackers;
             else
-                return "faction" + num;
+                return "faction" + attackers;
         }
     }
 
@@ -976,7 +976,7 @@ public class GameManager : MonoBehaviour {
 
     private void ObtainResources ()
     {
-        Dictionary<Significance, int> headed = GetSigDict ();
+        Dictionary<Significance, int> collected = GetSigDict ();
         foreach (Faction faction in factions.Values) {
             foreach (Star star in faction.controlled) {
                 if (star.significance != Significance.None) {
@@ -986,14 +986,14 @@ public class GameManager : MonoBehaviour {
                     int result = Random.Range (35, 55);
                     faction.resources [star.significance] += result;
                     if (faction.owner == Owner.Neutral) {
-                        headed [star.significance] += result;
+                        collected [star.significance] += result;
                     }
                 }
             }
         }
         ResourcePanelManager.instance.UpdateSliders(factions[Owner.Neutral].GetResources(), 
             factions[Owner.Orange].GetResources(), factions[Owner.Green].GetResources(), factions[Owner.Purple].GetResources(), Faction.ToArray());
-        GameObject.FindGameObjectWithTag ("GameController").GetComponentInChildren<CarnageReport> ().UpdateCollected (headed.Values);
+        GameObject.FindGameObjectWithTag ("GameController").GetComponentInChildren<CarnageReport> ().UpdateCollected (collected.Values);
     }
 
     public int GetResource(Owner faction, Significance resource) { return factions [faction].resources [resource]; }
@@ -1095,7 +1095,7 @@ public class GameManager : MonoBehaviour {
         * fuelMultiplier);
     }
 
-    public Owner GetOpposition (int num) { return opposition [num]; }
+    public Owner GetOpposition (int index) { return opposition [index]; }
     public Owner[] GetOpposition () { return opposition;  }
 
     public void SetUpgrades (int[] setUpgrades) {

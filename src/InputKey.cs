@@ -160,7 +160,7 @@ public class InputKey : MonoBehaviour
 	/// Used for both keyboard and controller galaxy bindings; every key listed must exist in the
 	/// default tables or the reset throws KeyNotFoundException.
 	/// </summary>
-	private KeyGalaxy[] ToArrayKeyboard()
+	private KeyGalaxy[] ToArrayGalaxy()
 	{
 		return new KeyGalaxy[] { KeyGalaxy.HorizontalP, KeyGalaxy.HorizontalN,
 			KeyGalaxy.VerticalP, KeyGalaxy.VerticalN,
@@ -184,7 +184,7 @@ public class InputKey : MonoBehaviour
 		// A fresh dictionary replaces the old one, so a ValueCollection handed out earlier still
 		// reflects the old bindings.
 		inputKeyboardGalaxy = new Dictionary<KeyGalaxy, string> ();
-		foreach (KeyGalaxy key in ToArrayKeyboard())
+		foreach (KeyGalaxy key in ToArrayGalaxy())
 		{
 			inputKeyboardGalaxy [key] = defaultKeyboardGalaxy[key];
 		}
@@ -193,7 +193,7 @@ public class InputKey : MonoBehaviour
 	public void ResetControllerGalaxy()
 	{
 		inputControllerGalaxy = new Dictionary<KeyGalaxy, string> ();
-		foreach (KeyGalaxy key in ToArrayKeyboard())
+		foreach (KeyGalaxy key in ToArrayGalaxy())
 		{
 			inputControllerGalaxy [key] = defaultControllerGalaxy[key];
 		}

@@ -122,10 +122,10 @@ public class ObjectiveEscort : AbstractObjective {
         foreach(GameObject e in attackGroup){
           // attackPositions needs at least as many entries as attackGroup, indexed in the same
           // order.
-          GameObject tmp = Instantiate(e, attackPositions[pos], Quaternion.LookRotation(defendTarget.transform.position - attackPositions[pos])) as GameObject;
+          GameObject attacker = Instantiate(e, attackPositions[pos], Quaternion.LookRotation(defendTarget.transform.position - attackPositions[pos])) as GameObject;
           // Each spawned enemy heads for the player's position at spawn time, and does not follow
           // later movement.
-          tmp.GetComponent<EnemyAI>().moveTarget = GameObject.FindGameObjectWithTag("Player").transform.position;
+          attacker.GetComponent<EnemyAI>().moveTarget = GameObject.FindGameObjectWithTag("Player").transform.position;
           pos++;
         }
 

@@ -197,42 +197,42 @@ public class ShopResources : MonoBehaviour {
 		UpdateText ();
 	}
 	
-	private void Purchasing(int index, int amount) {
-		purchasingList[index] += amounts[amount];
+	private void Purchasing(int index, int tier) {
+		purchasingList[index] += amounts[tier];
 		// Each pick adds its rounded price: cost 100 with multiplier 1.15 adds 115.
-		cost += Mathf.RoundToInt(costs[amount] * multiplyer[index]);
+		cost += Mathf.RoundToInt(costs[tier] * multiplyer[index]);
 		// Divided as floating point: amount 50 at cost 100 lowers IFF by 0.01.
-		IFFChange -= ((float)amounts[amount]/costs[amount])/50f;
+		IFFChange -= ((float)amounts[tier]/costs[tier])/50f;
 	}
 
 	// For buttons
-	public void Purchase(string stuff) {
-		print (stuff);
+	public void Purchase(string option) {
+		print (option);
 		int index = 0;
-		int cost = 0;
+		int tier = 0;
 		// The tier digit is checked before the resource name; a name with no digit keeps tier 0.
-		if(stuff.Contains ("1")) {
-			cost = 0;
-		} else if(stuff.Contains ("2")) {
-			cost = 1;
-		} else if(stuff.Contains ("3")) {
-			cost = 2;
+		if(option.Contains ("1")) {
+			tier = 0;
+		} else if(option.Contains ("2")) {
+			tier = 1;
+		} else if(option.Contains ("3")) {
+			tier = 2;
 		}
 		// A name with no known resource falls back to index 0.
-		if(stuff.Contains ("Iridium")) {
+		if(option.Contains ("Iridium")) {
 			index = 0;
-		} else if(stuff.Contains ("Platinum")) {
+		} else if(option.Contains ("Platinum")) {
 			index = 1;
-		} else if(stuff.Contains ("Tungsten")) {
+		} else if(option.Contains ("Tungsten")) {
 			index = 2;
-		} else if(stuff.Contains ("Palladium")) {
+		} else if(option.Contains ("Palladium")) {
 			index = 3;
-		} else if(stuff.Contains ("Titanium")) {
+		} else if(option.Contains ("Titanium")) {
 			index = 4;
-		} else if(stuff.Contains ("Fuel")) {
+		} else if(option.Contains ("Fuel")) {
 			index = 5;
 		}
-		Purchasing (index, cost);
+		Purchasing (index, tier);
 		UpdateText ();
 	}
 }

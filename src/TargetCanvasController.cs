@@ -44,8 +44,8 @@ public class TargetCanvasController : MonoBehaviour {
 				
 				// Only the roll of the camera-up to projected-enemy rotation is kept, so the arrow
 				// turns in screen space.
-				Quaternion discrim = Quaternion.FromToRotation(camera.up, enemyVecProj);
-				Quaternion toEnemy = Quaternion.Euler(new Vector3(0, 0, discrim.eulerAngles.z));
+				Quaternion upToEnemy = Quaternion.FromToRotation(camera.up, enemyVecProj);
+				Quaternion toEnemy = Quaternion.Euler(new Vector3(0, 0, upToEnemy.eulerAngles.z));
 				
 				controller.SetIndicatorRotation(toEnemy);
 			} else {

@@ -63,9 +63,9 @@ public class UpgradeController : MonoBehaviour {
 			if (!upgradesSelected [index] && !upgradesConfirmed [index]) {
 				upgradeImages [index].texture = UpgradePanelManager.instance.defaultImage;
 				upgradeImages [index].transform.localScale = new Vector3(1.1f, 1.1f, 1.1f);
-				bool t = Hover (index - 1);
+				bool lowerAllowed = Hover (index - 1);
 				UpgradePanelManager.instance.IncreaseCost (costIndexes [(int)(index / 4f)], UpgradePanelManager.instance.GetCostFromIndex (index));
-				if (!t || UpgradePanelManager.instance.IsCostHigh (costIndexes [(int)(index / 4f)])) {
+				if (!lowerAllowed || UpgradePanelManager.instance.IsCostHigh (costIndexes [(int)(index / 4f)])) {
 					upgradeImages [index].color = UpgradePanelManager.instance.deniedColor;
 					return false;
 				} else {
@@ -134,12 +134,12 @@ public class UpgradeController : MonoBehaviour {
 	}
 
 	public int GetUpgrades () {
-		int sc = 0;
+		int count = 0;
 		foreach (bool b in upgradesConfirmed) {
 			if (b) {
-				sc++;
+				count++;
 			}
 		}
-		return sc;
+		return count;
 	}
 }

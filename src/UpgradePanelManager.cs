@@ -117,8 +117,8 @@ public class UpgradePanelManager : MonoBehaviour {
 		}
 	}
 
-	public void UpdateUpgrades (int num, int upg) {
-		upgrades [num] = upg;
+	public void UpdateUpgrades (int upgradeNum, int level) {
+		upgrades [upgradeNum] = level;
 		GameManager.instance.SetUpgrades (upgrades);
 	}
 
