@@ -7,7 +7,7 @@ public class CameraAspectRatio : MonoBehaviour
 	void Start ()
     {
         float targetaspect = widthScale / heighScale;
-        float windowaspect = (float)Screen.width / (float)Screen.height;
+        float windowaspect = (float)Screen.width / Screen.height;
         float scaleheight = windowaspect / targetaspect;
         Camera cam = GetComponent<Camera>();
         

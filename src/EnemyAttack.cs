@@ -15,8 +15,7 @@ public class BasicAttack : AbstractedAttack {
 			return backupTarget;
 		} else {
 			ai.FollowingLeader (true);
-			Vector3 v = leader.GetComponent<EnemyAI> ().MinionsTarget (gameObject);
-			return v;
+			return leader.GetComponent<EnemyAI> ().MinionsTarget (gameObject);
 		}
 	}
 }
@@ -28,8 +27,7 @@ public class PassiveAttack : AbstractedAttack {
 			return backupTarget;
 		} else {
 			ai.FollowingLeader (true);
-			Vector3 v = leader.GetComponent<EnemyAI> ().MinionsTarget (gameObject);
-			return v;
+			return leader.GetComponent<EnemyAI> ().MinionsTarget (gameObject);
 		}
 	}
 }

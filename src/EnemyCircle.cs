@@ -48,8 +48,7 @@ public class BasicCircle : AbstractedCircle {
 			return target;
 		} else {
 			ai.FollowingLeader (true);
-			Vector3 v = leader.GetComponent<EnemyAI> ().MinionsTarget (gameObject);
-			return v;
+			return leader.GetComponent<EnemyAI> ().MinionsTarget (gameObject);
 		}
 	}
 }

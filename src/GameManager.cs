@@ -691,7 +691,7 @@ public class GameManager : MonoBehaviour {
             }
             // Opacity scales with the share held by the leader, up to 0.5. Example: 3 of 4 stars
             // gives 0.375.
-            color.a = (float)max / (float)total * 0.5f;
+            color.a = max / total * 0.5f;
             sectors[s].color = color;
             sectorColors[s] = color;
             // The same colour with zero alpha, kept for fading.
@@ -942,7 +942,7 @@ public class GameManager : MonoBehaviour {
             factions [owner].resourcesAllocated [Significance.Attack3] = count;
             bonusPerResourceAllocated = count * 3;
         } else {
-            count = Mathf.RoundToInt (Mathf.Sqrt ((float)min) * 2);
+            count = Mathf.RoundToInt (Mathf.Sqrt (min) * 2);
             count = Mathf.Clamp (count, 0, min);
             factions [owner].resources [Significance.Attack1] -= count;
             factions [owner].resourcesAllocated [Significance.Attack1] = count;
@@ -962,7 +962,7 @@ public class GameManager : MonoBehaviour {
     private float AllocateDefense(Owner owner, Owner attackers) {
         float bonusPerResourceAllocated = 0;
         int min = Mathf.Min (factions [owner].resources [Significance.Defense1], factions [owner].resources [Significance.Defense2]);
-        int count = Mathf.RoundToInt (Mathf.Sqrt ((float)min) * 2.5f);
+        int count = Mathf.RoundToInt (Mathf.Sqrt (min) * 2.5f);
         count = Mathf.Clamp(count, 0, min);
         factions [owner].resources [Significance.Defense1] -= count;
         factions [attackers].resourcesAllocated [Significance.Defense1] = count;

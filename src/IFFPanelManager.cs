@@ -40,7 +40,7 @@ public class IFFPanelManager : MonoBehaviour
 		// Fraction of the panel kept hidden so a strip 16 base-units wide, scaled by screen width
 		// over baseWidth, stays on screen. Example: Screen.width 1920, baseWidth 1920, width 400
 		// gives ratio 0.96, so hiddenPos.x is -384 and 16 stays visible.
-		ratio = 1.0f - (((float)Screen.width) / baseWidth * 16.0f) / width;
+		ratio = 1.0f - (Screen.width / baseWidth * 16.0f) / width;
 		hiddenPos = new Vector2 (-width * ratio, 0);
 		transform.GetComponent<RectTransform> ().anchoredPosition = hiddenPos;
 	}

@@ -324,7 +324,7 @@ public class ObjectiveEliminateHostiles : AbstractObjective {
   public override float GetPercentCompletion(){
     // With all four groups empty numGroups is 0, so this yields NaN (0/0) and ObjectiveFinished
     // reports false.
-    return (float)groupsEliminated/(float)numGroups;
+    return (float)groupsEliminated/numGroups;
   }
 
   public override string GetCompletionString (){

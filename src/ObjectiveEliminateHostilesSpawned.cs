@@ -313,7 +313,7 @@ public class ObjectiveEliminateHostilesSpawned : AbstractObjective {
   
   public override float GetPercentCompletion(){
     // NaN when no group is configured (0/0), so the objective never reports finished.
-    return (float)groupsEliminated/(float)numGroups;
+    return (float)groupsEliminated/numGroups;
   }
 
   public override string GetCompletionString (){

@@ -170,7 +170,7 @@ public class ObjectiveEscort : AbstractObjective {
   
   public override float GetPercentCompletion(){
     // numEscorts of 0 makes this NaN, so completion is never reached.
-    return (float)escortsCompleted/(float)numEscorts;
+    return (float)escortsCompleted/numEscorts;
   }
 
   public override string GetCompletionString (){

@@ -37,7 +37,7 @@ public class ResourcePanelManager : MonoBehaviour
 		width = transform.GetComponent<RectTransform> ().rect.width;
 		// Same hidden offset as the relationship panel: a 16-unit strip scaled by Screen.width /
 		// baseWidth remains visible.
-		ratio = 1.0f - (((float)Screen.width) / baseWidth * 16.0f) / width;
+		ratio = 1.0f - (Screen.width / baseWidth * 16.0f) / width;
 		hiddenPos = new Vector2 (-width * ratio, 0);
 		transform.GetComponent<RectTransform> ().anchoredPosition = hiddenPos;
 	}
@@ -96,10 +96,10 @@ public class ResourcePanelManager : MonoBehaviour
 			// Example: 30, 60, 15, 0 gives 0.5, 1, 0.25, 0. If all four are 0 every bar reads 0.
 			float max = Mathf.Max(1, playerRes[i], orangeRes[i], greenRes[i], purpleRes[i]);
 
-			playerSliders[i].value = (float)playerRes[i] / max;
-			orangeSliders[i].value = (float)orangeRes[i] / max;
-			greenSliders[i].value = (float)greenRes[i] / max;
-			purpleSliders[i].value = (float)purpleRes[i] / max;
+			playerSliders[i].value = playerRes[i] / max;
+			orangeSliders[i].value = orangeRes[i] / max;
+			greenSliders[i].value = greenRes[i] / max;
+			purpleSliders[i].value = purpleRes[i] / max;
 
 			playerSliders[i].GetComponentInChildren<Text>().text = GameManager.GetResourceName(sigs[i], true) + ": " + playerRes[i];
 			orangeSliders[i].GetComponentInChildren<Text>().text = GameManager.GetResourceName(sigs[i], true) + ": " + orangeRes[i];
