@@ -52,7 +52,6 @@ public class MissionTests {
 		return shot;
 	}
 
-	// Job 1
 	[Fact]
 	public void TheMissionOpensWithItsObjectiveTheSystemSkyAndTheEncounterFactions () {
 		GameManager gm = Enter (Owner.Green, new[] { Owner.Orange });
@@ -72,7 +71,6 @@ public class MissionTests {
 		Assert.Contains ("Objective Name: Eliminate Hostiles", TestWorld.Run ("button Back", "screen"));
 	}
 
-	// Job 2
 	[Fact]
 	public void TheShipFliesOnThrottleRollTurnJumpAndDragWithinItsLimits () {
 		Enter (Owner.Green);
@@ -129,7 +127,6 @@ public class MissionTests {
 		Assert.True (drone == null);
 	}
 
-	// Job 3
 	[Fact]
 	public void Fire1AlternatesTheGunsEveryFireRateAndEachShotHeatsSinkOne () {
 		Enter (Owner.Green);
@@ -140,7 +137,6 @@ public class MissionTests {
 		Assert.InRange (Sink (1), 0.1f, 0.5f);
 	}
 
-	// Job 4
 	[Fact]
 	public void TargetCyclesThroughEnemiesInRangeResetsWhenHeldAndTakesTheNextWhenOneDies () {
 		Enter (Owner.Green);
@@ -169,7 +165,6 @@ public class MissionTests {
 		Assert.Null (Object.FindObjectOfType<TargetCanvasController> ());
 	}
 
-	// Job 5
 	[Fact]
 	public void SquadsPatrolTheirGroundAndAttackTogetherWhenTheySeeThePlayerOrAreHit () {
 		Enter (Owner.Green);
@@ -208,7 +203,6 @@ public class MissionTests {
 		Assert.True (Vector3.Distance (a.transform.position, b.transform.position) > 4.2f);
 	}
 
-	// Job 6
 	[Fact]
 	public void EnemyFireWearsTheShieldAndTheHudBarsFollow () {
 		Enter (Owner.Green);
@@ -223,7 +217,6 @@ public class MissionTests {
 		Assert.Equal (health.GetHealth () / 100, GameObject.Find ("Health Bar").transform.localScale.x, 3);
 	}
 
-	// Job 7
 	[Fact]
 	public void WinningShowsVictoryHandsTheStandingChangesToTheManagerAndLeavesAsAVictory () {
 		GameManager gm = Enter (Owner.Green, new[] { Owner.Orange });
@@ -244,7 +237,6 @@ public class MissionTests {
 		Assert.Equal (new[] { 0.512, 0.494, 0.488 }, new[] { Owner.Green, Owner.Orange, Owner.Grey }.Select (o => System.Math.Round (gm.GetFaction (o).playerIFFPrc, 4)));
 	}
 
-	// Job 8
 	[Fact]
 	public void DeathCostsFivePercentOfTheCreditsAndShowsDefeat () {
 		GameManager gm = Enter (Owner.Grey);
@@ -255,7 +247,6 @@ public class MissionTests {
 		Assert.Equal (credits - credits / 20, gm.GetResource (Owner.Neutral, GameManager.Significance.Shop));
 	}
 
-	// Job 9
 	[Fact]
 	public void HoldingTabFillsTheSliderAndReturnsToTheGalaxyWithTheResult () {
 		GameManager gm = Enter (Owner.Green);
@@ -269,7 +260,6 @@ public class MissionTests {
 		Assert.False (gm.WasVictory ());
 	}
 
-	// Job 10
 	[Fact]
 	public void UpgradesBoughtOnTheMapApplyToTheShipAndItsShield () {
 		Enter (Owner.Green, null, new[] { 0, 5, 5, 0, 5, 5, 5 });
